@@ -1,0 +1,7 @@
+using System;
+namespace EditTools
+{
+    public class EditTools
+    {
+    }
+}
