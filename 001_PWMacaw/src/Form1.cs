@@ -1358,7 +1358,7 @@ public partial class Form1 : System.Windows.Forms.Form
                         // Talkback.currentfile, not filename, and the TIFF encoder settings are
                         // not used for them.
                         if ( Talkback.is_macaw )
-                            Mcaw_utils.mcaw.WriteNewTif(Talkback.mainmap,Talkback.currentfile,Talkback.currentfile,0);
+                            Mcaw_utils.mcaw.WriteNewTif(Talkback.mainmap,Talkback.currentfile,Talkback.currentfile,Talkback.tif_pos);
                         else
                             Talkback.mainmap.Save(filename,ici,eps);
                     }

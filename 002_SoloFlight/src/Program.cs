@@ -138,7 +138,7 @@ namespace SoloFlight
                 Console.Write("Aligning raw TIFs");
                 for (int i=0; i<files.Length; i++)
                 {
-                    string fileIn = mess[0] + "\\" + files[i].ToString();
+                    string fileIn = mess[0] + "\\" + files[i].Name;
                     int nt = 0, nb = 0;
                     unsafe
                     {
@@ -236,7 +236,7 @@ namespace SoloFlight
                 Console.Write("Writing TIFs to reflectance");
                 for (UInt32 i=0; i < files.Length; i++)
                 {
-                    string fileIn = mess[0] + "\\" + files[i].ToString();
+                    string fileIn = mess[0] + "\\" + files[i].Name;
                     string[] bandsIn = null;
                     int ns = 0, nb = 0;
                     unsafe
@@ -334,7 +334,7 @@ namespace SoloFlight
                 Console.Write("Aligning and overwriting raw TIFs");
                 for (int i = 0; i < files.Length; i++)
                 {
-                    string fileIn = target + "\\" + files[i].ToString();
+                    string fileIn = target + "\\" + files[i].Name;
                     string[] bandsIn = null;
                     int ns = 0, nb = 0;
                     unsafe
