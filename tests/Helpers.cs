@@ -62,6 +62,26 @@ namespace Macaw.Tests
             Call(form, "op1_Click", file, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Runs action; a message box it shows is closed by a timer, since a modal window blocks
+        /// under Mono. Returns whether one was shown.
+        /// </summary>
+        public static bool Dismissing(Action action)
+        {
+            bool shown = false;
+            Timer timer = new Timer();
+            timer.Interval = 300;
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.Modal) { shown = true; f.Close(); break; }
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            return shown;
+        }
+
         public static string SaveBitmap(string dir, string name, Bitmap map)
         {
             string file = Path.Combine(dir, name);

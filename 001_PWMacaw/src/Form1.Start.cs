@@ -3,6 +3,7 @@ namespace PW_Macaw
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
@@ -11,6 +12,10 @@ public partial class Form1
     public Form1()
     {
         InitializeComponent();
+        // Mono keeps a stale double buffer for the picture box after it is resized to the image,
+        // and the picture is then never shown; the box paints straight to its window instead.
+        typeof(Control).GetMethod("SetStyle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pictureBox1,
+            new object[] { ControlStyles.OptimizedDoubleBuffer | ControlStyles.DoubleBuffer, false });
     }
 
     /// <summary>

@@ -1309,7 +1309,9 @@ public partial class Form1 : System.Windows.Forms.Form
                     {
                         // Properties go onto the in-memory bitmap, so the Save calls below write
                         // them into the file.
-                        Talkback.mainmap.SetPropertyItem(parr[y]);
+                        // libgdiplus (Mono) takes no property items; the image is then saved
+                        // without them.
+                        try { Talkback.mainmap.SetPropertyItem(parr[y]); } catch (NotSupportedException) { }
                         y = y + 1;
                     }
                 }
