@@ -174,47 +174,65 @@ public partial class Form1
     /// </summary>
     private void paste_intoItem_Click(object sender, System.EventArgs e)
     {
-        if (Talkback.mainmap==null) return ;
-        Image clip = Clipboard.GetImage();
-        if (clip==null) return ;
+        paste_into(Clipboard.GetImage());
+    }
+
+    /// <summary>
+    /// The work of paste_intoItem_Click on an image already taken from the clipboard (Mono's
+    /// clipboard hands back no images, so tests give it one).
+    /// </summary>
+    public void paste_into(Image clip)
+    {
+        if ((Talkback.mainmap==null) || (clip==null)) return ;
         if (Talkback.mainmap.PixelFormat != PixelFormat.Format24bppRgb)
         {
             MessageBox.Show("Not enabled for palettized images","", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             return ;
         }
         MakeUndo();
-        ColorMatrix cm = new ColorMatrix();
-        cm.Matrix33 = transparency;
-        ImageAttributes ia = new ImageAttributes();
-        ia.SetColorMatrix(cm);
-        Graphics g = Graphics.FromImage(Talkback.mainmap);
-        g.DrawImage(clip, ImageSelection(), 0, 0, clip.Width, clip.Height, GraphicsUnit.Pixel, ia);
+        // Blended by hand: libgdiplus ignores the alpha of a colour matrix.
+        Rectangle rect = Rectangle.Intersect(ImageSelection(), new Rectangle(0, 0, Talkback.mainmap.Width, Talkback.mainmap.Height));
+        Rectangle full = ImageSelection();
+        Bitmap scaled = new Bitmap(Talkback.mainmap.Width, Talkback.mainmap.Height, PixelFormat.Format24bppRgb);
+        Graphics g = Graphics.FromImage(scaled);
+        g.DrawImage(clip, full, 0, 0, clip.Width, clip.Height, GraphicsUnit.Pixel);
         g.Dispose();
-        clip.Dispose();
+        for (int y = rect.Top; y < rect.Bottom; y++)
+            for (int x = rect.Left; x < rect.Right; x++)
+            {
+                Color a = Talkback.mainmap.GetPixel(x, y), b = scaled.GetPixel(x, y);
+                Talkback.mainmap.SetPixel(x, y, Color.FromArgb(Blend(a.R, b.R), Blend(a.G, b.G), Blend(a.B, b.B)));
+            }
+        scaled.Dispose();
         MakeScreenMap();
         pictureBox1.Invalidate();
         SendToChildren();
     }
 
+    private int Blend(int under, int over)
+    {
+        return (int)Math.Round(under*(1 - transparency) + over*transparency);
+    }
+
     private void paste_grad_Click(object sender, System.EventArgs e)
     {
-        PasteThroughDLL(sender, e, "paste_gradient");
+        paste_through_dll("paste_gradient", Clipboard.GetImage());
     }
 
     private void subtractItem_Click(object sender, System.EventArgs e)
     {
-        PasteThroughDLL(sender, e, "subtract");
+        paste_through_dll("subtract", Clipboard.GetImage());
     }
 
     /// <summary>
     /// Hands the selection and the clipboard image to the plug-in operation op; a failure is
     /// undone and reported, as in whiteBalance_Click.
     /// </summary>
-    private void PasteThroughDLL(object sender, System.EventArgs e, string op)
+    public void paste_through_dll(string op, Image clip)
     {
-        if (Talkback.mainmap==null) return ;
-        Image clip = Clipboard.GetImage();
-        if (clip==null) return ;
+        object sender = this;
+        System.EventArgs e = System.EventArgs.Empty;
+        if ((Talkback.mainmap==null) || (clip==null)) return ;
         MakeUndo();
         try
         {
@@ -225,7 +243,6 @@ public partial class Form1
             undoItem_Click(sender, e);
             MessageBox.Show(pex.Message);
         }
-        clip.Dispose();
         MakeScreenMap();
         pictureBox1.Invalidate();
         SendToChildren();

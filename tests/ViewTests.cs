@@ -1,0 +1,112 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Windows.Forms;
+using PW_Macaw;
+using Xunit;
+
+namespace Macaw.Tests
+{
+    /// <summary>Mouse, keyboard, text boxes and the paste variants, through Form1's handlers.</summary>
+    public class ViewTests
+    {
+        static Form1 WithImage(Color back)
+        {
+            Bitmap map = new Bitmap(80, 40, PixelFormat.Format24bppRgb);
+            using (Graphics g = Graphics.FromImage(map)) g.Clear(back);
+            map.SetPixel(0, 0, Color.FromArgb(255, 51, 0));
+            Form1 form = Helpers.MainForm();
+            Helpers.Open(form, Helpers.SaveBitmap(Helpers.TempDir(), "view.png", map));
+            Talkback.red = Talkback.grn = Talkback.blu = true;
+            return form;
+        }
+
+        static void Mouse(Form1 form, string handler, MouseButtons button, int x, int y)
+        {
+            Helpers.Call(form, handler, Helpers.Get<PictureBox>(form, "pictureBox1"), new MouseEventArgs(button, 1, x, y, 0));
+        }
+
+        static void Key(Form1 form, string handler, Keys key)
+        {
+            Helpers.Call(form, handler, form, new KeyEventArgs(key));
+        }
+
+        [Fact]
+        public void DragDrawsTheSelectionAndTheReadoutsFollowTheCursor()
+        {
+            Form1 form = WithImage(Color.Gray);
+            Mouse(form, "pictureBox1_MouseMove", MouseButtons.None, 0, 0);
+            Assert.Equal("0:0", Helpers.Get<ToolStripStatusLabel>(form, "stat1").Text);
+            Assert.Equal("255 {100%}:51 {20%}:0 {0%}", Helpers.Get<ToolStripStatusLabel>(form, "stat2").Text);
+
+            Mouse(form, "pictureBox1_MouseDown", MouseButtons.Left, 10, 20);
+            Mouse(form, "pictureBox1_MouseMove", MouseButtons.Left, 110, 70);
+            Mouse(form, "pictureBox1_MouseUp", MouseButtons.Left, 110, 70);
+
+            Assert.Equal(new Rectangle(10, 20, 100, 50), Talkback.select);
+            string w = (Talkback.hscale * 100).ToString("f0"), h = (Talkback.vscale * 50).ToString("f0");
+            Assert.StartsWith(w + " x " + h + " @ ", Helpers.Get<ToolStripStatusLabel>(form, "stat3").Text);
+            form.Close();
+        }
+
+        [Fact]
+        public void ShiftZoomIsAppliedOnReleaseAndEscapeReturnsToTheWholeImage()
+        {
+            Form1 form = WithImage(Color.Gray);
+            PictureBox box = Helpers.Get<PictureBox>(form, "pictureBox1");
+            Key(form, "Form1_KeyDown", Keys.ShiftKey);
+            Mouse(form, "pictureBox1_MouseMove", MouseButtons.None, box.Width / 2, box.Height / 2);
+            Assert.Equal(box.Width / 2, Talkback.select.Width);
+            Assert.Equal(box.Width / 4, Talkback.select.X);
+
+            Key(form, "Form1_KeyUp", Keys.ShiftKey);
+            Assert.Equal(2, Talkback.zoom);
+            Assert.Equal(20f, Talkback.vport_x, 0);
+
+            Key(form, "Form1_KeyDown", Keys.Escape);
+            Assert.Equal(1, Talkback.zoom);
+            Assert.Equal(0f, Talkback.vport_x);
+            form.Close();
+        }
+
+        [Fact]
+        public void TextBoxesUpdateTheirItemsAndIgnoreText()
+        {
+            Form1 form = WithImage(Color.Gray);
+            ToolStripTextBox scale = Helpers.Get<ToolStripTextBox>(form, "scale_val");
+            scale.Text = "50";
+            Assert.Equal("Scale (%) \u2192 40 x 20", Helpers.Get<ToolStripMenuItem>(form, "scaleItem").Text);
+
+            ToolStripTextBox paste = Helpers.Get<ToolStripTextBox>(form, "paste_transparency");
+            paste.Text = "40";
+            paste.Text = "abc";
+            Assert.Equal(0.4f, form.transparency);
+            Assert.Equal("Paste into Selection (40%)", Helpers.Get<ToolStripMenuItem>(form, "paste_intoItem").Text);
+            Helpers.Get<ToolStripTextBox>(form, "mag_power").Text = "8";
+            Assert.Equal(10, form.spysize);
+            form.Close();
+        }
+
+        [Fact]
+        public void PasteIntoSelectionBlendsAndSubtractSubtractsTheClipboardImage()
+        {
+            Form1 form = WithImage(Color.FromArgb(200, 100, 40));
+            Bitmap clip = new Bitmap(10, 10, PixelFormat.Format24bppRgb);
+            using (Graphics g = Graphics.FromImage(clip)) g.Clear(Color.FromArgb(100, 50, 20));
+            PictureBox box = Helpers.Get<PictureBox>(form, "pictureBox1");
+            Talkback.select = new Rectangle(0, 0, box.Width, box.Height);
+            Helpers.Get<ToolStripTextBox>(form, "paste_transparency").Text = "50";
+
+            // Mono's clipboard hands back no images, so the image goes straight to the paste.
+            form.paste_into(clip);
+            Color c = Talkback.mainmap.GetPixel(40, 20);
+            Assert.InRange(c.R, 149, 151);
+            Assert.InRange(c.G, 74, 76);
+
+            Helpers.Call(form, "undoItem_Click", form, EventArgs.Empty);
+            form.paste_through_dll("subtract", clip);
+            Assert.Equal(Color.FromArgb(100, 50, 20).ToArgb(), Talkback.mainmap.GetPixel(40, 20).ToArgb());
+            form.Close();
+        }
+    }
+}
