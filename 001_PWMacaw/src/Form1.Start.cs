@@ -42,7 +42,7 @@ public partial class Form1
         transparency = (float)System.Convert.ToDouble(paste_transparency.Text) / 100f;
         macaw_data = new string[9];
         for (int i = 0; i < macaw_data.Length; i++) macaw_data[i] = "";
-        versionItem.Text = "v" + Application.ProductVersion;
+        versionItem.Text = "v" + typeof(Form1).Assembly.GetName().Version;
 
         RegistryKey rk_app = OpenSettings();
         string left = (string)rk_app.GetValue("MainLeft");
