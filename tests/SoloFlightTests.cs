@@ -26,7 +26,7 @@ namespace Macaw.Tests
         }
 
         /// <summary>Writes the settings and bandinfo files and runs SoloFlight on them.</summary>
-        static string RunMode(string src, string dst, string mode, params string[] bandinfo)
+        internal static string RunMode(string src, string dst, string mode, params string[] bandinfo)
         {
             string info = Path.Combine(src, "bandinfo.txt");
             if (bandinfo.Length > 0) File.WriteAllLines(info, bandinfo);
