@@ -105,6 +105,27 @@ namespace Macaw.Tests
         }
 
         [Fact]
+        public void AutoOpenReloadsAChangedFile()
+        {
+            string dir = Helpers.TempDir();
+            string file = Helpers.SaveBitmap(dir, "watched.png", Solid(8, 8, Color.Red));
+            Form1 form = Helpers.MainForm();
+            Helpers.Open(form, file);
+            Talkback.auto_open = true;
+
+            Solid(8, 8, Color.Lime).Save(file, ImageFormat.Png);
+            DateTime end = DateTime.Now.AddSeconds(5);
+            while (Talkback.mainmap.GetPixel(1, 1).ToArgb() != Color.Lime.ToArgb() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            Talkback.auto_open = false;
+            Assert.Equal(Color.Lime.ToArgb(), Talkback.mainmap.GetPixel(1, 1).ToArgb());
+            form.Close();
+        }
+
+        [Fact]
         public void UnreadableFileLeavesTheImage()
         {
             string dir = Helpers.TempDir();

@@ -46,6 +46,7 @@ namespace Macaw.Tests
             Assert.NotEqual(Color.White.ToArgb(), c.ToArgb());
             Assert.Equal(c.R, c.G);
             Assert.Equal(Color.White.ToArgb(), page.GetPixel((int)(95 / ppi * 100), inside.Y).ToArgb());
+            Helpers.Get<NumericUpDown>(print, "sat").Value = 100;
             print.Close();
             form.Close();
         }
