@@ -11,18 +11,6 @@ namespace Macaw.Tests
     /// <summary>The Edit menu's plug-in operations, through Form1's handlers on an opened image.</summary>
     public class EditToolsTests
     {
-        /// <summary>Opens a 40 x 40 image of colour back, with paint applied, in a new main window.</summary>
-        static Form1 WithImage(Color back, Action<Bitmap> paint)
-        {
-            Bitmap map = new Bitmap(40, 40, PixelFormat.Format24bppRgb);
-            using (Graphics g = Graphics.FromImage(map)) g.Clear(back);
-            paint(map);
-            Form1 form = Helpers.MainForm();
-            Helpers.Open(form, Helpers.SaveBitmap(Helpers.TempDir(), "edit.png", map));
-            Talkback.red = Talkback.grn = Talkback.blu = true;
-            return form;
-        }
-
         /// <summary>The selection, in picture-box pixels, over the image rectangle r.</summary>
         static void Select(Form1 form, Rectangle r)
         {
@@ -34,7 +22,7 @@ namespace Macaw.Tests
         [Fact]
         public void WhiteBalanceMakesTheSelectedPatchNeutralAndUndoRestoresIt()
         {
-            Form1 form = WithImage(Color.FromArgb(150, 100, 50), m => { });
+            Form1 form = Helpers.WithImage(40, 40, Color.FromArgb(150, 100, 50));
             Select(form, new Rectangle(10, 10, 20, 20));
 
             Helpers.Call(form, "whiteBalance_Click", form, EventArgs.Empty);
@@ -51,7 +39,7 @@ namespace Macaw.Tests
         [Fact]
         public void DilateGrowsAndErodeShrinksABrightSpotInTheCheckedChannels()
         {
-            Form1 form = WithImage(Color.Black, m => { m.SetPixel(20, 20, Color.White); m.SetPixel(5, 5, Color.White); m.SetPixel(6, 5, Color.White); });
+            Form1 form = Helpers.WithImage(40, 40, Color.Black, m => { m.SetPixel(20, 20, Color.White); m.SetPixel(5, 5, Color.White); m.SetPixel(6, 5, Color.White); });
             Talkback.blu = false;
             Helpers.Call(form, "dilateItem_Click", Helpers.Get<ToolStripMenuItem>(form, "dilateItem"), EventArgs.Empty);
             Assert.Equal(Color.FromArgb(255, 255, 0).ToArgb(), Talkback.mainmap.GetPixel(21, 21).ToArgb());
@@ -67,7 +55,7 @@ namespace Macaw.Tests
         [Fact]
         public void SaltAndPepperReplacesOnlyIsolatedPixels()
         {
-            Form1 form = WithImage(Color.FromArgb(100, 100, 100), m =>
+            Form1 form = Helpers.WithImage(40, 40, Color.FromArgb(100, 100, 100), m =>
             {
                 m.SetPixel(10, 10, Color.White);
                 m.SetPixel(30, 30, Color.Black);
@@ -83,7 +71,7 @@ namespace Macaw.Tests
         [Fact]
         public void MissingPluginShowsTheErrorAndLeavesTheImage()
         {
-            Form1 form = WithImage(Color.FromArgb(150, 100, 50), m => { });
+            Form1 form = Helpers.WithImage(40, 40, Color.FromArgb(150, 100, 50));
             Talkback.thedll = Path.Combine(Helpers.TempDir(), "EditTools.dll");
             Assert.True(Helpers.Dismissing(() => Helpers.Call(form, "whiteBalance_Click", form, EventArgs.Empty)));
             Assert.Equal(Color.FromArgb(150, 100, 50).ToArgb(), Talkback.mainmap.GetPixel(2, 2).ToArgb());

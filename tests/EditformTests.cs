@@ -12,10 +12,7 @@ namespace Macaw.Tests
     {
         static Form1 WithEditform(out Editform edit)
         {
-            Bitmap map = new Bitmap(40, 40, PixelFormat.Format24bppRgb);
-            using (Graphics g = Graphics.FromImage(map)) g.Clear(Color.FromArgb(200, 100, 0));
-            Form1 form = Helpers.MainForm();
-            Helpers.Open(form, Helpers.SaveBitmap(Helpers.TempDir(), "ef.png", map));
+            Form1 form = Helpers.WithImage(40, 40, Color.FromArgb(200, 100, 0));
             Talkback.select = new Rectangle(0, 0, Talkback.screenmap.Width, Talkback.screenmap.Height);
             Helpers.Call(form, "editTools_show_Click", form, EventArgs.Empty);
             edit = form.eform;

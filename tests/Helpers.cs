@@ -56,6 +56,21 @@ namespace Macaw.Tests
             return form;
         }
 
+        /// <summary>
+        /// A new main window with a w x h image of colour back, with paint applied, opened in it;
+        /// all channels checked.
+        /// </summary>
+        public static Form1 WithImage(int w, int h, Color back, Action<Bitmap> paint = null)
+        {
+            Bitmap map = new Bitmap(w, h, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            using (Graphics g = Graphics.FromImage(map)) g.Clear(back);
+            if (paint != null) paint(map);
+            Form1 form = MainForm();
+            Open(form, SaveBitmap(TempDir(), "image.png", map));
+            Talkback.red = Talkback.grn = Talkback.blu = true;
+            return form;
+        }
+
         /// <summary>Opens file in the main window through op1_Click, as FSW_Changed passes it.</summary>
         public static void Open(Form1 form, string file)
         {

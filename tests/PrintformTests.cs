@@ -13,10 +13,7 @@ namespace Macaw.Tests
     {
         static Form1 WithPrintform(out Printform print)
         {
-            Bitmap map = new Bitmap(40, 20, PixelFormat.Format24bppRgb);
-            using (Graphics g = Graphics.FromImage(map)) g.Clear(Color.FromArgb(200, 100, 0));
-            Form1 form = Helpers.MainForm();
-            Helpers.Open(form, Helpers.SaveBitmap(Helpers.TempDir(), "print.png", map));
+            Form1 form = Helpers.WithImage(40, 20, Color.FromArgb(200, 100, 0));
             Helpers.Call(form, "printItem_Click", form, EventArgs.Empty);
             print = form.pform;
             return form;

@@ -12,13 +12,7 @@ namespace Macaw.Tests
     {
         static Form1 WithImage(Color back)
         {
-            Bitmap map = new Bitmap(80, 40, PixelFormat.Format24bppRgb);
-            using (Graphics g = Graphics.FromImage(map)) g.Clear(back);
-            map.SetPixel(0, 0, Color.FromArgb(255, 51, 0));
-            Form1 form = Helpers.MainForm();
-            Helpers.Open(form, Helpers.SaveBitmap(Helpers.TempDir(), "view.png", map));
-            Talkback.red = Talkback.grn = Talkback.blu = true;
-            return form;
+            return Helpers.WithImage(80, 40, back, m => m.SetPixel(0, 0, Color.FromArgb(255, 51, 0)));
         }
 
         static void Mouse(Form1 form, string handler, MouseButtons button, int x, int y)

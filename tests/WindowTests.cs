@@ -15,8 +15,7 @@ namespace Macaw.Tests
         {
             Bitmap map = new Bitmap(60, 30, PixelFormat.Format24bppRgb);
             using (Graphics g = Graphics.FromImage(map)) g.Clear(Color.FromArgb(200, 100, 50));
-            Form1 form = Helpers.MainForm();
-            Helpers.Open(form, Helpers.SaveBitmap(Helpers.TempDir(), "histo.png", map));
+            Form1 form = Helpers.WithImage(60, 30, Color.FromArgb(200, 100, 50));
             form.macaw_data[8] = "850";
 
 

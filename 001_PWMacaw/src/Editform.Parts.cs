@@ -24,19 +24,9 @@ namespace PW_Macaw
 				exp_bar, vig_bar, hsv_hue, hsv_val, hsv_sat, lo_bar, hi_bar, gamma_bar };
 		}
 
-		private static RegistryKey OpenSettings()
-		{
-			RegistryKey rk_PW = Registry.CurrentUser.CreateSubKey("Software");
-			RegistryKey rk_company = rk_PW.CreateSubKey("Lanrolia");
-			RegistryKey rk_app = rk_company.CreateSubKey("PW_Macaw");
-			rk_company.Close();
-			rk_PW.Close();
-			return rk_app;
-		}
-
 		private void Editform_Load(object sender, System.EventArgs e)
 		{
-			RegistryKey rk_app = OpenSettings();
+			RegistryKey rk_app = Form1.OpenSettings();
 			string left = (string)rk_app.GetValue("EditLeft");
 			string top = (string)rk_app.GetValue("EditTop");
 			Rectangle wr = Screen.PrimaryScreen.WorkingArea;
@@ -58,7 +48,7 @@ namespace PW_Macaw
 
 		private void Editform_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
-			RegistryKey rk_app = OpenSettings();
+			RegistryKey rk_app = Form1.OpenSettings();
 			rk_app.SetValue("EditLeft", this.Left.ToString());
 			rk_app.SetValue("EditTop", this.Top.ToString());
 			rk_app.SetValue("PresetListLength", preset.Length.ToString());

@@ -21,7 +21,7 @@ public partial class Form1
     /// <summary>
     /// Settings live under HKEY_CURRENT_USER\Software\Lanrolia\PW_Macaw, as in the other windows.
     /// </summary>
-    private static RegistryKey OpenSettings()
+    internal static RegistryKey OpenSettings()
     {
         RegistryKey rk_PW = Registry.CurrentUser.CreateSubKey("Software");
         RegistryKey rk_company = rk_PW.CreateSubKey("Lanrolia");
