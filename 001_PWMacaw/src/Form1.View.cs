@@ -160,7 +160,7 @@ public partial class Form1
     /// <summary>
     /// The selection in image coordinates, as cropItem maps it.
     /// </summary>
-    private Rectangle ImageSelection()
+    internal static Rectangle ImageSelection()
     {
         return new Rectangle((int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom),
             (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom),
@@ -191,8 +191,8 @@ public partial class Form1
         }
         MakeUndo();
         // Blended by hand: libgdiplus ignores the alpha of a colour matrix.
-        Rectangle rect = Rectangle.Intersect(ImageSelection(), new Rectangle(0, 0, Talkback.mainmap.Width, Talkback.mainmap.Height));
         Rectangle full = ImageSelection();
+        Rectangle rect = Rectangle.Intersect(full, new Rectangle(0, 0, Talkback.mainmap.Width, Talkback.mainmap.Height));
         Bitmap scaled = new Bitmap(Talkback.mainmap.Width, Talkback.mainmap.Height, PixelFormat.Format24bppRgb);
         Graphics g = Graphics.FromImage(scaled);
         g.DrawImage(clip, full, 0, 0, clip.Width, clip.Height, GraphicsUnit.Pixel);

@@ -187,10 +187,7 @@ public partial class macaw_tools : System.Windows.Forms.Form
         Image multi = Image.FromFile(Talkback.currentfile);
         FrameDimension fdim = new FrameDimension(multi.FrameDimensionsList[0]);
         int count = multi.GetFrameCount(fdim);
-        Rectangle rect = new Rectangle((int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom),
-            (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom),
-            (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom),
-            (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom));
+        Rectangle rect = Form1.ImageSelection();
         if (Talkback.select.Width == width && Talkback.select.Height == height)
             rect = new Rectangle(0, 0, multi.Width, multi.Height);
         rect.Intersect(new Rectangle(0, 0, multi.Width, multi.Height));
