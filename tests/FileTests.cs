@@ -126,6 +126,23 @@ namespace Macaw.Tests
         }
 
         [Fact]
+        public void OpeningAnotherFileDropsTheUndoCopy()
+        {
+            string dir = Helpers.TempDir();
+            Form1 form = Helpers.WithImage(8, 8, Color.Red, m => m.SetPixel(0, 0, Color.Blue));
+            Helpers.Call(form, "vert_flip_Click", form, EventArgs.Empty);
+            Assert.True(Helpers.Get<ToolStripMenuItem>(form, "undoItem").Enabled);
+
+            Helpers.Open(form, Helpers.SaveBitmap(dir, "second.png", Solid(8, 8, Color.Lime)));
+            Assert.False(Helpers.Get<ToolStripMenuItem>(form, "undoItem").Enabled);
+            Assert.False(Helpers.Get<ToolStripMenuItem>(form, "undoPopup").Enabled);
+
+            Helpers.Call(form, "undoItem_Click", form, EventArgs.Empty);
+            Assert.Equal(Color.Lime.ToArgb(), Talkback.mainmap.GetPixel(0, 0).ToArgb());
+            form.Close();
+        }
+
+        [Fact]
         public void UnreadableFileLeavesTheImage()
         {
             string dir = Helpers.TempDir();

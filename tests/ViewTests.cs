@@ -64,6 +64,27 @@ namespace Macaw.Tests
         }
 
         [Fact]
+        public void FitWindowAfterEnlargingShowsTheImageAtOneToOne()
+        {
+            Form1 form = Helpers.WithImage(300, 200, Color.Gray);
+            PictureBox box = Helpers.Get<PictureBox>(form, "pictureBox1");
+            form.Size = new Size(900, 700);
+            Application.DoEvents();
+
+            for (int i = 0; i < 2; i++)
+            {
+                Helpers.Call(form, "stat4_Click", form, EventArgs.Empty);
+                Application.DoEvents();
+                Assert.Equal(new Size(300, 200), box.Size);
+                Assert.Equal("1.000", Helpers.Get<ToolStripStatusLabel>(form, "stat4").Text);
+            }
+            Assert.Equal(box.Size, Talkback.screenmap.Size);
+            Mouse(form, "pictureBox1_MouseMove", MouseButtons.None, 150, 100);
+            Assert.Equal("150:100", Helpers.Get<ToolStripStatusLabel>(form, "stat1").Text);
+            form.Close();
+        }
+
+        [Fact]
         public void TextBoxesUpdateTheirItemsAndIgnoreText()
         {
             Form1 form = WithImage(Color.Gray);

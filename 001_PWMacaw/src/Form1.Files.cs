@@ -32,6 +32,11 @@ public partial class Form1
         }
         if ( multi!=null) multi.Dispose();
         multi = img;
+        // The undo copy belongs to the file before, as after Close Current File.
+        if ( Talkback.undomap!=null) Talkback.undomap.Dispose();
+        Talkback.undomap = null;
+        undoItem.Enabled = false;
+        undoPopup.Enabled = false;
         fdims = multi.FrameDimensionsList;
         fdim = new FrameDimension(fdims[0]);
         tif_length = multi.GetFrameCount(fdim);

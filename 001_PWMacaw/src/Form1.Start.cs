@@ -16,6 +16,8 @@ public partial class Form1
         // and the picture is then never shown; the box paints straight to its window instead.
         typeof(Control).GetMethod("SetStyle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pictureBox1,
             new object[] { ControlStyles.OptimizedDoubleBuffer | ControlStyles.DoubleBuffer, false });
+        // Mono sends the wheel to the focused control, so the picture box takes the focus under the mouse.
+        pictureBox1.MouseEnter += new System.EventHandler(this.pictureBox1_MouseEnter);
     }
 
     /// <summary>

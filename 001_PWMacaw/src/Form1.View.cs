@@ -55,6 +55,11 @@ public partial class Form1
         pictureBox1.Invalidate();
     }
 
+    private void pictureBox1_MouseEnter(object sender, System.EventArgs e)
+    {
+        pictureBox1.Focus();
+    }
+
     private static int Clamp(int v, int max)
     {
         return Math.Max(0, Math.Min(v, max));

@@ -1889,7 +1889,7 @@ public partial class Form1 : System.Windows.Forms.Form
 
         if (Talkback.mainmap==null) return ;
 
-        this.SuspendLayout();
+        // No SuspendLayout here: Mono then lays the picture box out again from stale anchor distances.
 
         float asp1;
         asp1 = (float)scr.Width/(float)scr.Height;
@@ -1932,7 +1932,6 @@ public partial class Form1 : System.Windows.Forms.Form
         }
         pictureBox1.Height = this.Height - 96;
         pictureBox1.Width =  this.Width - 25;
-        this.ResumeLayout();
 
         Talkback.vscale = (float)Talkback.mainmap.Height/(float)pictureBox1.Height;
         Talkback.hscale = (float)Talkback.mainmap.Width/(float)pictureBox1.Width;

@@ -14,6 +14,8 @@ public class Program
         if (args.Length > 0)
             Talkback.remotefile = args[0];
         Application.EnableVisualStyles();
+        // A handler's uncaught exception is shown, as the program's own catches do, and the program goes on.
+        Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { MessageBox.Show(e.Exception.Message); };
         Application.Run(new Form1());
     }
 }
