@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.Windows.Forms;
 using PW_Macaw;
 using Xunit;
@@ -103,23 +102,39 @@ namespace Macaw.Tests
         }
 
         [Fact]
-        public void PasteIntoSelectionBlendsAndSubtractSubtractsTheClipboardImage()
+        public void CopyThenPasteShowsTheCopiedPart()
         {
-            Form1 form = WithImage(Color.FromArgb(200, 100, 40));
-            Bitmap clip = new Bitmap(10, 10, PixelFormat.Format24bppRgb);
-            using (Graphics g = Graphics.FromImage(clip)) g.Clear(Color.FromArgb(100, 50, 20));
+            Form1 form = WithImage(Color.Gray);
             PictureBox box = Helpers.Get<PictureBox>(form, "pictureBox1");
-            Talkback.select = new Rectangle(0, 0, box.Width, box.Height);
+            Talkback.select = new Rectangle(0, 0, box.Width / 2, box.Height / 2);
+            Rectangle part = (Rectangle)Helpers.Call(form, "ImageSelection");
+
+            Helpers.Call(form, "copyItem_Click", form, EventArgs.Empty);
+            Helpers.Call(form, "pasteItem_Click", form, EventArgs.Empty);
+
+            Assert.Equal(part.Size, Talkback.mainmap.Size);
+            Assert.Equal(Color.FromArgb(255, 51, 0).ToArgb(), Talkback.mainmap.GetPixel(0, 0).ToArgb());
+            Assert.Equal(Color.Gray.ToArgb(), Talkback.mainmap.GetPixel(part.Width - 1, part.Height - 1).ToArgb());
+            Assert.Equal("PixelWrench Macaw - Clipboard Image", form.Text);
+            Assert.StartsWith(part.Width + " x " + part.Height, Helpers.Get<ToolStripStatusLabel>(form, "stat3").Text);
+            form.Close();
+        }
+
+        [Fact]
+        public void PasteIntoSelectionBlendsAndSubtractSubtractsTheCopiedImage()
+        {
+            Form1 form = WithImage(Color.FromArgb(100, 50, 20));
+            Helpers.Call(form, "copyItem_Click", form, EventArgs.Empty);
+            using (Graphics g = Graphics.FromImage(Talkback.mainmap)) g.Clear(Color.FromArgb(200, 100, 40));
             Helpers.Get<ToolStripTextBox>(form, "paste_transparency").Text = "50";
 
-            // Mono's clipboard hands back no images, so the image goes straight to the paste.
-            form.paste_into(clip);
+            Helpers.Call(form, "paste_intoItem_Click", form, EventArgs.Empty);
             Color c = Talkback.mainmap.GetPixel(40, 20);
             Assert.InRange(c.R, 149, 151);
             Assert.InRange(c.G, 74, 76);
 
             Helpers.Call(form, "undoItem_Click", form, EventArgs.Empty);
-            form.paste_through_dll("subtract", clip);
+            Helpers.Call(form, "subtractItem_Click", form, EventArgs.Empty);
             Assert.Equal(Color.FromArgb(100, 50, 20).ToArgb(), Talkback.mainmap.GetPixel(40, 20).ToArgb());
             form.Close();
         }

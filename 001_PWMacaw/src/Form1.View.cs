@@ -179,15 +179,7 @@ public partial class Form1
     /// </summary>
     private void paste_intoItem_Click(object sender, System.EventArgs e)
     {
-        paste_into(Clipboard.GetImage());
-    }
-
-    /// <summary>
-    /// The work of paste_intoItem_Click on an image already taken from the clipboard (Mono's
-    /// clipboard hands back no images, so tests give it one).
-    /// </summary>
-    public void paste_into(Image clip)
-    {
+        Image clip = Clipboard.GetImage();
         if ((Talkback.mainmap==null) || (clip==null)) return ;
         if (Talkback.mainmap.PixelFormat != PixelFormat.Format24bppRgb)
         {
@@ -221,22 +213,21 @@ public partial class Form1
 
     private void paste_grad_Click(object sender, System.EventArgs e)
     {
-        paste_through_dll("paste_gradient", Clipboard.GetImage());
+        paste_through_dll("paste_gradient", sender, e);
     }
 
     private void subtractItem_Click(object sender, System.EventArgs e)
     {
-        paste_through_dll("subtract", Clipboard.GetImage());
+        paste_through_dll("subtract", sender, e);
     }
 
     /// <summary>
     /// Hands the selection and the clipboard image to the plug-in operation op; a failure is
     /// undone and reported, as in whiteBalance_Click.
     /// </summary>
-    public void paste_through_dll(string op, Image clip)
+    private void paste_through_dll(string op, object sender, System.EventArgs e)
     {
-        object sender = this;
-        System.EventArgs e = System.EventArgs.Empty;
+        Image clip = Clipboard.GetImage();
         if ((Talkback.mainmap==null) || (clip==null)) return ;
         MakeUndo();
         try
