@@ -477,6 +477,9 @@ namespace PW_Macaw
             key2.Close();
             key4.Close();
             key5.Close();
+            // Mono leaves the strip in keyboard mode after Escape on its drop-down and would send the next key to it once disposed.
+            System.Reflection.MethodInfo dismiss = typeof(ToolStrip).GetMethod("Dismiss", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, Type.EmptyTypes, null);
+            if (dismiss != null) dismiss.Invoke(this.statusStrip1, null);
             FSW.Dispose();
             this.listView1.Items.Clear();
             
