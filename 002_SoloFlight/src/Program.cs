@@ -37,7 +37,8 @@ namespace SoloFlight
                         // Lines starting with "**" are comments in the settings file. Only the
                         // first five other lines are kept, in this order: source, target, bandinfo
                         // file, mode, spare. If the file is missing, each entry stays a single
-                        // space. Then no mode letter matches and only the log is written.
+                        // space. Then no mode letter matches and only the log is written, into
+                        // the current folder.
                         if (bob != null && !bob.StartsWith("**") && nline < messages.Length)
                         {
                             messages[nline] = bob;
@@ -57,6 +58,7 @@ namespace SoloFlight
                 // The mode is chosen by the first letter of line 4, ignoring case. "a" aligns to
                 // new files, "r" writes reflectance, "o" aligns in place.
                 if (messages[3].ToLower().StartsWith("o")) {target = messages[0]; }
+                if (target.Trim().Length == 0) {target = "."; }
                 if (!Directory.Exists(target)) {Directory.CreateDirectory(target); }
 
                 startTime = DateTime.Now;
@@ -112,9 +114,9 @@ namespace SoloFlight
         {
             if (File.Exists(mess[2]))
             {
-                // At most 14 bandinfo lines are kept. Reading stops at the first exception, which
-                // includes a 15th line. Whatever was read before it stays in place, and unread
-                // slots stay null.
+                // At most 14 bandinfo lines are kept: reading stops after the 14th line, or at the
+                // first exception. Whatever was read before it stays in place, and unread slots
+                // stay null.
                 string[] bandInfo = new string[14];
                 try
                 {
@@ -124,7 +126,7 @@ namespace SoloFlight
                     {
                         bandInfo[nline] = sr.ReadLine();
                         nline++;
-                    } while (!sr.EndOfStream);
+                    } while (!sr.EndOfStream && nline < bandInfo.Length);
                     sr.Close();
                     if (sr != null) sr.Dispose();
                 }
@@ -212,7 +214,7 @@ namespace SoloFlight
                     {
                         bandInfo[nline] = sr.ReadLine();
                         nline++;
-                    } while (!sr.EndOfStream);
+                    } while (!sr.EndOfStream && nline < bandInfo.Length);
                     sr.Close();
                     if (sr != null) sr.Dispose();
                 }
@@ -319,7 +321,7 @@ namespace SoloFlight
                     {
                         bandInfo[nline] = sr.ReadLine();
                         nline++;
-                    } while (!sr.EndOfStream);
+                    } while (!sr.EndOfStream && nline < bandInfo.Length);
                     sr.Close();
                     if (sr != null) sr.Dispose();
                 }
