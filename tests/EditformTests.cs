@@ -61,6 +61,31 @@ namespace Macaw.Tests
         }
 
         [Fact]
+        public void DistortAndVignetteCommitWhereThePreviewStoodWhenZoomed()
+        {
+            // A white point at (30,30), the middle of the view at zoom 2 from (20,20).
+            Form1 form = Helpers.WithImage(40, 40, Color.FromArgb(128, 128, 128), map => map.SetPixel(30, 30, Color.White));
+            Talkback.zoom = 2;
+            Talkback.vport_x = Talkback.vport_y = 20;
+            Helpers.Call(form, "MakeScreenMap");
+            Talkback.select = new Rectangle(0, 0, Talkback.screenmap.Width, Talkback.screenmap.Height);
+            Talkback.distort_source = new Point(Talkback.screenmap.Width / 2, Talkback.screenmap.Height / 2);
+            Talkback.vignette_source = Point.Empty;
+            Helpers.Call(form, "editTools_show_Click", form, EventArgs.Empty);
+            Editform edit = form.eform;
+
+            Release(edit, "dist_bar", 0);
+            edit.commit_btn_Click(edit, EventArgs.Empty);
+            Assert.Equal(Color.White.ToArgb(), Talkback.mainmap.GetPixel(30, 30).ToArgb());
+            Release(edit, "vig_bar", 0);
+            edit.commit_btn_Click(edit, EventArgs.Empty);
+            Assert.Equal(Color.White.ToArgb(), Talkback.mainmap.GetPixel(30, 30).ToArgb());
+            Assert.InRange((int)Talkback.mainmap.GetPixel(31, 30).R, 126, 128);
+            edit.Close();
+            form.Close();
+        }
+
+        [Fact]
         public void PresetIsStoredRestoredByANewWindowAndApplied()
         {
             Editform edit;

@@ -1487,12 +1487,12 @@ namespace PW_Macaw
 			progressBar1.Value=0;
 			progressBar1.Visible = true;
 
-			// The pixel-format check returns before the progress bar is hidden, so the bar stays
-			// visible after that message.
+			// The pixel-format check hides the progress bar again before it returns.
 			if (commit)
 			{
 				if (Talkback.mainmap.PixelFormat!=PixelFormat.Format24bppRgb)
 				{
+					progressBar1.Visible = false;
 					MessageBox.Show("Not enabled for palettized images","",MessageBoxButtons.OK,MessageBoxIcon.Information);
 					return;
 				};
@@ -1535,11 +1535,11 @@ namespace PW_Macaw
 				progressBar1.PerformStep();
 				if (dist_bar.Value!=100)
 				{
-					double xdx = (float)Talkback.distort_source.X/(float)Talkback.screenmap.Width;
-					double ydy = (float)Talkback.distort_source.Y/(float)Talkback.screenmap.Height;
+					double xdx = Talkback.vport_x + (float)Talkback.distort_source.X*Talkback.hscale/(float)Talkback.zoom;
+					double ydy = Talkback.vport_y + (float)Talkback.distort_source.Y*Talkback.vscale/(float)Talkback.zoom;
 					Rectangle rect = new Rectangle(x,y,w,h);
 					CallDLL3(Talkback.thedll,"distort",Talkback.mainmap, rect, dummy_region, 
-						(float)dist_bar.Value,(float)(Talkback.mainmap.Width*xdx),(float)(Talkback.mainmap.Height*ydy), 
+						(float)dist_bar.Value,(float)xdx,(float)ydy, 
 						rBox.Checked,gBox.Checked,bBox.Checked, last_ctrl_state);
 				}
 				progressBar1.PerformStep();
@@ -1588,12 +1588,12 @@ namespace PW_Macaw
 				progressBar1.PerformStep();
 				if (vig_bar.Value!=100)
 				{
-					float xdx = (float)(Talkback.vignette_source.X)*((float)(Talkback.mainmap.Width)/(float)Talkback.screenmap.Width);
-					float ydy = (float)(Talkback.vignette_source.Y)*((float)(Talkback.mainmap.Height)/(float)Talkback.screenmap.Height);
+					float xdx = Talkback.vport_x + (Talkback.select.X + Talkback.select.Width/2f + Talkback.vignette_source.X)*Talkback.hscale/(float)Talkback.zoom - (x + w/2f);
+					float ydy = Talkback.vport_y + (Talkback.select.Y + Talkback.select.Height/2f + Talkback.vignette_source.Y)*Talkback.vscale/(float)Talkback.zoom - (y + h/2f);
 					decimal z = vig_spin.Value;
 					// The vignette amount is the bar offset from 100, so a value of -100 to 100.
 					// The spin value is scaled by 100, so 0.2 to 5 becomes 20 to 500. Both are
-					// followed by the centre in mainmap pixels.
+					// followed by the centre's offset from the middle of rect in mainmap pixels.
 					float[] vpars = {(float)(vig_bar.Value-100), (float)z*100, xdx, ydy};
 					Rectangle rect = new Rectangle(x,y,w,h);
 					CallDLL_PARS(Talkback.thedll,"vignette",Talkback.mainmap, rect,dummy_region, vpars,rBox.Checked,gBox.Checked,bBox.Checked, last_ctrl_state);
@@ -1770,22 +1770,22 @@ namespace PW_Macaw
 				}
 				if (edit_op== "distort")
 				{
-					// The distort centre is stored in screen pixels. Here it becomes a fraction of
-					// screenmap and is then scaled to mainmap; the preview passes the screen point
-					// unchanged.
-					double xdx = (float)Talkback.distort_source.X/(float)Talkback.screenmap.Width;
-					double ydy = (float)Talkback.distort_source.Y/(float)Talkback.screenmap.Height;
+					// The distort centre is stored in screen pixels. Here it is mapped to mainmap as
+					// the selection is; the preview passes the screen point unchanged.
+					double xdx = Talkback.vport_x + (float)Talkback.distort_source.X*Talkback.hscale/(float)Talkback.zoom;
+					double ydy = Talkback.vport_y + (float)Talkback.distort_source.Y*Talkback.vscale/(float)Talkback.zoom;
 					Rectangle rect = new Rectangle(x,y,w,h);
 					CallDLL3(Talkback.thedll,edit_op,Talkback.mainmap, rect, dummy_region, lo_val,
-						(float)(Talkback.mainmap.Width*xdx),(float)(Talkback.mainmap.Height*ydy), 
+						(float)xdx,(float)ydy, 
 						rBox.Checked,gBox.Checked,bBox.Checked, last_ctrl_state);
 				}
 				if (edit_op=="vignette")
 				{
-					// The vignette centre is scaled from screen pixels to mainmap pixels by the
-					// width and height ratios.
-					double xdx = (float)(Talkback.vignette_source.X)*((float)(Talkback.mainmap.Width)/(float)Talkback.screenmap.Width);
-					double ydy = (float)(Talkback.vignette_source.Y)*((float)(Talkback.mainmap.Height)/(float)Talkback.screenmap.Height);
+					// The preview takes the vignette centre as an offset, in screen pixels, from the
+					// middle of the selection. The point it marks is mapped to mainmap as the
+					// selection is, then taken as an offset from the middle of rect.
+					double xdx = Talkback.vport_x + (Talkback.select.X + Talkback.select.Width/2f + Talkback.vignette_source.X)*Talkback.hscale/(float)Talkback.zoom - (x + w/2f);
+					double ydy = Talkback.vport_y + (Talkback.select.Y + Talkback.select.Height/2f + Talkback.vignette_source.Y)*Talkback.vscale/(float)Talkback.zoom - (y + h/2f);
 					vpars[0]=lo_val;
 					vpars[1]=hi_val;
 					vpars[2]=(float)xdx;
