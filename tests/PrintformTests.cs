@@ -92,6 +92,24 @@ namespace Macaw.Tests
             Assert.Equal(before, print.papers.Length);
             Helpers.Get<NumericUpDown>(print, "r_gam").Value = 1m;
             print.Close();
+
+            // With no saved gamma, the default reads as 1 where the decimal separator is a comma.
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Lanrolia\PW_Macaw", true))
+                foreach (string name in new[] { "PrinterGamma_red", "PrinterGamma_green", "PrinterGamma_blue" })
+                    key.DeleteValue(name, false);
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Helpers.Call(form, "printItem_Click", form, EventArgs.Empty);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(1m, Helpers.Get<NumericUpDown>(form.pform, "r_gam").Value);
+            Assert.Equal(before, form.pform.papers.Length);   // the load ran to its end
+            form.pform.Close();
             form.Close();
         }
     }

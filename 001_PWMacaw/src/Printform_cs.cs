@@ -469,6 +469,7 @@ namespace PW_Macaw
 			rk_PW=Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software");
 			rk_company=rk_PW.CreateSubKey("Lanrolia");
 			rk_app=rk_company.CreateSubKey("PW_Macaw");
+			try{
 
 			PrintLeft = (string)rk_app.GetValue("PrintLeft");
 			PrintTop = (string)rk_app.GetValue("PrintTop");
@@ -482,17 +483,17 @@ namespace PW_Macaw
 			landscape = Convert.ToBoolean((string)rk_app.GetValue("IsLandscape"));
 
 			if(rg_str==null){
-				rg_str="1.00";
+				rg_str="1";
 			}
-			// Gamma strings parse with the current culture, so a saved "1.00" depends on the
-			// decimal separator; the control accepts 0.5 to 4.
+			// Gamma strings parse with the current culture, as they were saved; the default "1"
+			// reads the same with any decimal separator. The control accepts 0.5 to 4.
 			r_gam.Value = Convert.ToDecimal(rg_str);
 			if(gg_str==null){
-				gg_str="1.00";
+				gg_str="1";
 			}
 			g_gam.Value = Convert.ToDecimal(gg_str);
 			if(bg_str==null){
-				bg_str="1.00";
+				bg_str="1";
 			}
 			b_gam.Value = Convert.ToDecimal(bg_str);
 			if(sat_str==null){
@@ -534,10 +535,12 @@ namespace PW_Macaw
 			}else{
 				papers = new string[0];
 			}
-			// Keys close only on the normal path; an exception above leaves them open.
+			}finally{
+			// Keys close on every path, also after an exception above.
 			rk_app.Close();
 			rk_company.Close();
 			rk_PW.Close();
+			}
 		}
 
 				private void panel1_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -577,6 +580,7 @@ namespace PW_Macaw
 			float cy = (float)(((float)panel1.Height-(border_t+border_b))/2f+border_t);
 			g.DrawLine(pen,cx,0,cx,(float)panel1.Height);
 			g.DrawLine(pen,0,cy,(float)panel1.Width,cy);
+			pen.Dispose();
 		}
 
 		private void Printform_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
