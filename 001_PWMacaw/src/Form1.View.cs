@@ -201,6 +201,7 @@ public partial class Form1
                 Talkback.mainmap.SetPixel(x, y, Color.FromArgb(Blend(a.R, b.R), Blend(a.G, b.G), Blend(a.B, b.B)));
             }
         scaled.Dispose();
+        clip.Dispose();
         MakeScreenMap();
         pictureBox1.Invalidate();
         SendToChildren();
@@ -232,13 +233,14 @@ public partial class Form1
         MakeUndo();
         try
         {
-            CallDLL2(Talkback.thedll, op, Talkback.mainmap, new Bitmap(clip), ImageSelection(), null, Talkback.red, Talkback.grn, Talkback.blu);
+            CallDLL2(Talkback.thedll, op, Talkback.mainmap, (Bitmap)clip, ImageSelection(), null, Talkback.red, Talkback.grn, Talkback.blu);
         }
         catch (Exception pex)
         {
             undoItem_Click(sender, e);
             MessageBox.Show(pex.Message);
         }
+        clip.Dispose();
         MakeScreenMap();
         pictureBox1.Invalidate();
         SendToChildren();

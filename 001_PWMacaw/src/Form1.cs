@@ -1554,6 +1554,11 @@ public partial class Form1 : System.Windows.Forms.Form
             spypen = new Pen(Talkback.color,1.0f);
             pg.DrawLine( spypen, mdown.X, mdown.Y, now.X, now.Y);
         }
+        ia.Dispose();
+        if (myreg != null) myreg.Dispose();
+        if (br != null) br.Dispose();
+        if (mypen != null) mypen.Dispose();
+        if (spypen != null) spypen.Dispose();
 	}
 
 
@@ -1896,10 +1901,9 @@ public partial class Form1 : System.Windows.Forms.Form
         if ( Talkback.mainmap.Width+20>scr.Width) this.Left = 0;
         if ( Talkback.mainmap.Height+96>scr.Height) this.Top = 0;
 
-        // A screen wider than the image (by aspect) is limited by height, otherwise by width. With
-        // equal aspects neither branch runs, h and g stay 0, and the else branch below applies
-        // them.
-        if (asp1>scale)
+        // A screen wider than the image (by aspect) is limited by height, otherwise by width. Equal
+        // aspects take the height branch.
+        if (asp1>=scale)
         {
             if ( Talkback.mainmap.Height+96>scr.Height)
                 g = scr.Height;
@@ -2122,8 +2126,7 @@ public partial class Form1 : System.Windows.Forms.Form
     try
     {
         IDataObject iData = Clipboard.GetDataObject();
-        // With no bitmap on the clipboard, the layout code below still runs on the existing image.
-        // If none exists it throws and the error is reported.
+        // With no bitmap on the clipboard nothing is pasted and the open image keeps its name.
         if (iData.GetDataPresent(DataFormats.Bitmap, true))
         {
             if (Talkback.mainmap!=null)
@@ -2136,10 +2139,11 @@ public partial class Form1 : System.Windows.Forms.Form
             {
                 Talkback.screenmap.Dispose();
             }
-            temp = (Bitmap)iData.GetData( DataFormats.Bitmap, true);
-            // The clipboard bitmap is copied so the image does not depend on the clipboard data
-            // afterward.
-            temp = new Bitmap(temp);
+            Bitmap clip = (Bitmap)iData.GetData( DataFormats.Bitmap, true);
+            // The clipboard bitmap is copied, and released, so the image does not depend on the
+            // clipboard data afterward.
+            temp = new Bitmap(clip);
+            clip.Dispose();
             // Pasted images are always redrawn into 24bpp RGB, so rotate and scale accept them.
             Talkback.mainmap = new Bitmap( temp.Width, temp.Height,PixelFormat.Format24bppRgb);
             blit = Graphics.FromImage(Talkback.mainmap);
@@ -2147,6 +2151,11 @@ public partial class Form1 : System.Windows.Forms.Form
 
             temp.Dispose();
             blit.Dispose();
+        }
+        else
+        {
+            this.Cursor = System.Windows.Forms.Cursors.Default;
+            return ;
         }
         scale = (float)Talkback.mainmap.Width/(float)Talkback.mainmap.Height;
         // set picbox height, set width to match aspect
@@ -2166,11 +2175,11 @@ public partial class Form1 : System.Windows.Forms.Form
         aspect[5] = ":1)";
         stat3.Text = string.Concat(aspect) ;
         // ResizeEnd resets the selection and rebuilds the screen map. Zoom and viewport are set
-        // after it, so they take effect on the next rebuild.
-        Form1_ResizeEnd(sender,e);
+        // before it, so its screen map shows the whole new image.
         Talkback.zoom = 1;
         Talkback.vport_x = 0;
         Talkback.vport_y = 0;
+        Form1_ResizeEnd(sender,e);
         // The space makes filename non-empty but gives no extension, so Save falls through to Save
         // As.
         filename = " ";
@@ -2467,13 +2476,12 @@ public partial class Form1 : System.Windows.Forms.Form
         Rectangle rect1 = new Rectangle(0, 0, scale_map.Width, scale_map.Height);
         Talkback.mainmap = (Bitmap)scale_map.Clone(rect1,fmt);
         scale_map.Dispose();
-        // ResizeEnd runs before zoom and viewport are reset, so its screen map still uses the old
-        // viewport.
-        Form1_ResizeEnd(sender,e);
-        scale = (float)Talkback.mainmap.Width/(float)Talkback.mainmap.Height;
+        // Zoom and viewport are reset before ResizeEnd, so its screen map shows the whole image.
         Talkback.zoom = 1;
         Talkback.vport_x = 0;
         Talkback.vport_y = 0;
+        Form1_ResizeEnd(sender,e);
+        scale = (float)Talkback.mainmap.Width/(float)Talkback.mainmap.Height;
 
         this.Cursor = System.Windows.Forms.Cursors.Default;
 
