@@ -577,10 +577,14 @@ namespace PW_Macaw
                 int c = this.listView1.Items.Count;
                 this.listView1.Columns[0].Text = "Images: " + c.ToString();
             }
-            catch (Exception)
+            catch (System.IO.IOException)
             {
                 str2 = "This file cannot be deleted while open on the main application window. Close the file using Close Current File and try again.";
                 MessageBox.Show(str2, "Cannot Delete File", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Cannot Delete File", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
 
