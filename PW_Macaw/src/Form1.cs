@@ -7,7 +7,6 @@ using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.IO;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 public partial class Form1 : System.Windows.Forms.Form
@@ -157,12 +156,11 @@ public partial class Form1 : System.Windows.Forms.Form
 
 
    /// <summary>
-   /// The U1 marshalling attribute has no effect on this managed override. Components are disposed
-   /// before the base in the managed path.
+   /// Components are disposed before the base in the managed path.
    /// </summary>
-   protected override void Dispose( [MarshalAs(UnmanagedType.U1)] bool b ) 
+   protected override void Dispose( bool disposing ) 
    {
-      if (b)
+      if (disposing)
       {
          try
          {
@@ -1388,37 +1386,36 @@ public partial class Form1 : System.Windows.Forms.Form
     /// </summary>
     private void managemenu( string name)
 	{
-        bool test = true;
         // A null name leaves the list unchanged.
         if ( name==null) return ;
         // Shifting runs from the bottom slot upward, so each slot is copied before the one above
         // overwrites it. Running top-down would copy op1's text into every slot. Only enabled
         // slots are moved. What was in op6 is dropped.
-        if ( op5.Enabled==test)
+        if ( op5.Enabled)
         {
             op6.Visible = true;
             op6.Text = op5.Text;
             op6.Enabled = true;
         }
-        if ( op4.Enabled==test)
+        if ( op4.Enabled)
         {
             op5.Visible = true;
             op5.Text = op4.Text;
             op5.Enabled = true;
         }
-        if ( op3.Enabled==test)
+        if ( op3.Enabled)
         {
             op4.Visible = true;
             op4.Text = op3.Text;
             op4.Enabled = true;
         }
-        if ( op2.Enabled==test)
+        if ( op2.Enabled)
         {
             op3.Visible = true;
             op3.Text = op2.Text;
             op3.Enabled = true;
         }
-        if ( op1.Enabled==test)
+        if ( op1.Enabled)
         {
             op2.Visible = true;
             op2.Text = op1.Text;
@@ -1444,18 +1441,16 @@ public partial class Form1 : System.Windows.Forms.Form
 	private void exitItem_Click( object sender, System.EventArgs e)
 	{
 
-        bool test = true;
-
     // Child windows are closed and bitmaps released before the form closes and the application
     // exits.
     if ( pform!=null )
     {
-        if ( pform.Visible.Equals( test)) pform.Close();
+        if ( pform.Visible) pform.Close();
     }
 
         if ( eform!=null )
         {
-            if ( eform.Visible.Equals( test)) eform.Close();
+            if ( eform.Visible) eform.Close();
         }
 
         if ( Talkback.mainmap!=null) Talkback.mainmap.Dispose();
@@ -1565,8 +1560,6 @@ public partial class Form1 : System.Windows.Forms.Form
 	private void pictureBox1_MouseDown( object sender, System.Windows.Forms.MouseEventArgs e)
 	{
 
-        bool intel = true;
-
         if (Talkback.screenmap==null) return ;
 
         mdown.X = e.X;
@@ -1630,7 +1623,7 @@ public partial class Form1 : System.Windows.Forms.Form
                 }
                 // If the Display is showing TrueColor, and the Macawtool Tab is on True Color, and auto edit on click
                 // Then send left click location to the Macawtool change true color routine
-                if ( ( mtform!=null) && (mtform.Visible.Equals(intel)) && (Talkback.auto_edit==1))
+                if ( ( mtform!=null) && (mtform.Visible) && (Talkback.auto_edit==1))
                 {
                     int mousex;
                     int mousey;
@@ -1647,8 +1640,6 @@ public partial class Form1 : System.Windows.Forms.Form
 	private void pictureBox1_MouseUp( object sender, System.Windows.Forms.MouseEventArgs e)
 	{
 
-        bool test = true;
-
         if (Talkback.screenmap==null) return ;
 
         // Release points are clamped at 0, because a drag can end left of or above the box and
@@ -1664,7 +1655,7 @@ public partial class Form1 : System.Windows.Forms.Form
 
             // If the Display is showing TrueColor, and the Macawtool Tab is on True Color, and auto edit on drag
             // Send all 6 true color variables to the Macawtool change routine
-        if (((mtform!=null) && (mtform.Visible.Equals(test))) )
+        if (((mtform!=null) && (mtform.Visible)) )
         {
             // auto_edit modes: 1 with the line tool sends line length and angle, 2 sends ILS, 3
             // sends RE, 4 sends thermal. Only one mode is active at a time.
@@ -1702,15 +1693,15 @@ public partial class Form1 : System.Windows.Forms.Form
         {
             this.Cursor = System.Windows.Forms.Cursors.Default;
             //adjust ScreenMap and display
-            if ( ((e.Button == System.Windows.Forms.MouseButtons.Left)) && ( eform!=null) && ( eform.Visible.Equals(test)))
+            if ( ((e.Button == System.Windows.Forms.MouseButtons.Left)) && ( eform!=null) && ( eform.Visible))
                 eform.SendtoEdit(Talkback.screenmap);
             pictureBox1.Invalidate();
 
-            if ( ( pform!=null) && ( pform.Visible.Equals(test)))
+            if ( ( pform!=null) && ( pform.Visible))
                 pform.SendMap( sender, Talkback.screenmap);
 
             // Forward stats onto histogram by sending select width
-            if ((hform!=null) && (hform.Visible.Equals(test)))
+            if ((hform!=null) && (hform.Visible))
                 hform.SendToHisto(this.pictureBox1.Width, this.pictureBox1.Height, macaw_data[8]);
 
             return;
@@ -1756,13 +1747,13 @@ public partial class Form1 : System.Windows.Forms.Form
         drawing = false;
 
         // adjust ScreenMap and display
-        if ( ((e.Button == System.Windows.Forms.MouseButtons.Left)) && ( eform!=null) && ( eform.Visible.Equals(test)))
+        if ( ((e.Button == System.Windows.Forms.MouseButtons.Left)) && ( eform!=null) && ( eform.Visible))
             eform.SendtoEdit(Talkback.screenmap);
-                if ( ( pform!=null) && ( pform.Visible.Equals(test)))
+                if ( ( pform!=null) && ( pform.Visible))
             pform.SendMap( sender, Talkback.screenmap);
 
         // Forward stats onto histogram by sending select width
-        if ((hform!=null) && (hform.Visible.Equals(test)))
+        if ((hform!=null) && (hform.Visible))
             hform.SendToHisto(this.pictureBox1.Width, this.pictureBox1.Height, macaw_data[8]);
 
 	}
@@ -1963,8 +1954,6 @@ public partial class Form1 : System.Windows.Forms.Form
     private void Form1_KeyUp( object sender, System.Windows.Forms.KeyEventArgs e)
     {
 
-        bool intel = true;
-
         // release shifting and apply the selected zoom
         if ((Talkback.mainmap!=null) && shifting && shift_zoom>1)
         {
@@ -1982,13 +1971,13 @@ public partial class Form1 : System.Windows.Forms.Form
             Talkback.select.Width = pictureBox1.Width;
             Talkback.select.Height = pictureBox1.Height;
             shift_zoom = 0;
-            if ( ( eform!=null) && ( eform.Visible.Equals(intel)))
+            if ( ( eform!=null) && ( eform.Visible))
                 eform.SendtoEdit(Talkback.screenmap);
-            if ( ( pform!=null) && ( pform.Visible.Equals(intel)))
+            if ( ( pform!=null) && ( pform.Visible))
                 pform.SendMap( sender, Talkback.screenmap);
         }
 
-        if ( eform!=null && eform.Visible==intel )
+        if ( eform!=null && eform.Visible )
         {
             eform.ctrl = false;
         }
@@ -2002,7 +1991,7 @@ public partial class Form1 : System.Windows.Forms.Form
         pictureBox1.Invalidate();
         this.Cursor = System.Windows.Forms.Cursors.Cross;
         // Forward stats onto histogram by sending select width
-        if ((hform!=null) && (hform.Visible.Equals(intel)))
+        if ((hform!=null) && (hform.Visible))
             hform.SendToHisto(this.pictureBox1.Width, this.pictureBox1.Height, macaw_data[8]);
 
         // The magnifier label resources are disposed on every key release. The fields are not
@@ -2026,14 +2015,13 @@ public partial class Form1 : System.Windows.Forms.Form
 
     private void printItem_Click( object sender, System.EventArgs e)
     {
-        bool navy = true;
 
         if ( Talkback.mainmap == null)
         {
             return ;
         }
         // Print Form doesnt need pif_set_path because Map is already set in seperate bitmap
-        if (( pform== null) || (pform.Visible== navy) == false)
+        if (( pform== null) || !pform.Visible)
         {
             pform = new Printform( this_dir);
             pform.Owner = this;
@@ -2047,20 +2035,19 @@ public partial class Form1 : System.Windows.Forms.Form
 
     private void transEdit_Click( object sender, System.EventArgs e)
     {
-        bool test = true;
-        if ( transEdit.Checked.Equals( test))
+        if ( transEdit.Checked)
             transEdit.Checked = false;
         else
             transEdit.Checked = true;
 
         // While enabled, the edit window's Control-coloured areas become see-through.
-        if ((eform!=null) && ( eform.Visible.Equals(test) && transEdit.Checked==test))
+        if ((eform!=null) && ( eform.Visible && transEdit.Checked))
         {
             Color keycolor;
             keycolor = System.Drawing.SystemColors.Control;
             eform.TransparencyKey = keycolor;
         }
-        if ((eform!=null) && ( eform.Visible.Equals(test) && transEdit.Checked==false))
+        if ((eform!=null) && ( eform.Visible && transEdit.Checked==false))
         {
             eform.TransparencyKey = Color.Empty;
         }
@@ -2257,7 +2244,7 @@ public partial class Form1 : System.Windows.Forms.Form
         MakeScreenMap();
         this.Cursor = System.Windows.Forms.Cursors.Default;
         pictureBox1.Invalidate();
-        if ((eform!=null) && ( eform.Visible.Equals(true)))
+        if ((eform!=null) && ( eform.Visible))
             eform.SendtoEdit(Talkback.screenmap);
         object scalevalobj = scale_val;
         paste_transparency_TextChanged(scalevalobj,e);
@@ -2493,7 +2480,7 @@ public partial class Form1 : System.Windows.Forms.Form
     /// order and count must match that method's signature exactly: map, rectangle, region, two
     /// ints, r/g/b flags, ctrl.
     /// </summary>
-    public void CallDLL(string thedll, string op,Bitmap amap,Rectangle arect,Region myreg,int param1, int param2, [MarshalAs(UnmanagedType.U1)] bool r,[MarshalAs(UnmanagedType.U1)] bool g, [MarshalAs(UnmanagedType.U1)] bool b, [MarshalAs(UnmanagedType.U1)] bool ctrl)
+    public void CallDLL(string thedll, string op,Bitmap amap,Rectangle arect,Region myreg,int param1, int param2, bool r,bool g, bool b, bool ctrl)
     {
         object[] args = null;
         Type[] types;
@@ -2533,7 +2520,7 @@ public partial class Form1 : System.Windows.Forms.Form
     /// Two-bitmap variant of CallDLL, for operations that combine maps. Seven arguments,
     /// case-sensitive method name.
     /// </summary>
-    public void CallDLL2(string thedll, string op,Bitmap amap,Bitmap amap2, Rectangle arect, Region myreg, [MarshalAs(UnmanagedType.U1)] bool r,[MarshalAs(UnmanagedType.U1)] bool g, [MarshalAs(UnmanagedType.U1)] bool b)
+    public void CallDLL2(string thedll, string op,Bitmap amap,Bitmap amap2, Rectangle arect, Region myreg, bool r,bool g, bool b)
     {
         object[] args = null;
         Type[] types;
@@ -2627,7 +2614,6 @@ public partial class Form1 : System.Windows.Forms.Form
 
     private void whiteBalance_Click(object sender, System.EventArgs e)
     {
-        bool intel = true;
         Exception ex = null;
 
         Region nothing = null;
@@ -2647,7 +2633,7 @@ public partial class Form1 : System.Windows.Forms.Form
 
             Rectangle wbrect = new Rectangle(wid3,hi2,wid2,hi3);
 
-            CallDLL(Talkback.thedll, "whitebalance", Talkback.mainmap, wbrect, nothing, 1, 1, intel, intel, intel, false );
+            CallDLL(Talkback.thedll, "whitebalance", Talkback.mainmap, wbrect, nothing, 1, 1, true, true, true, false );
         }
         catch (Exception pex)
         {
@@ -2657,7 +2643,7 @@ public partial class Form1 : System.Windows.Forms.Form
         }
         MakeScreenMap();
         pictureBox1.Invalidate();
-        if ((eform!=null) && ( eform.Visible.Equals(intel)))
+        if ((eform!=null) && ( eform.Visible))
             eform.SendtoEdit(Talkback.screenmap);
 
     }
@@ -2706,7 +2692,6 @@ public partial class Form1 : System.Windows.Forms.Form
 
     private void dilateItem_Click(object sender, System.EventArgs e)
     {
-        bool intel = true;
 
         int wid2, hi2, wid3, hi3;
         Region nothing = null;
@@ -2743,13 +2728,12 @@ public partial class Form1 : System.Windows.Forms.Form
         }
         MakeScreenMap();
         pictureBox1.Invalidate();
-        if ((eform!=null) && ( eform.Visible.Equals(intel)))
+        if ((eform!=null) && ( eform.Visible))
             eform.SendtoEdit(Talkback.screenmap);
     }
 
     private void salt_pepper_Click(object sender, System.EventArgs e)
     {
-        bool intel = true;
 
         int wid2, hi2, wid3, hi3;
         Region nothing = null;
@@ -2777,7 +2761,7 @@ public partial class Form1 : System.Windows.Forms.Form
         CallDLL(Talkback.thedll, "salt_pepper", Talkback.mainmap, rect1 , nothing, 0, 0, Talkback.red, Talkback.grn, Talkback.blu,true);
         MakeScreenMap();
         pictureBox1.Invalidate();
-        if ((eform!=null) && ( eform.Visible.Equals(intel)))
+        if ((eform!=null) && ( eform.Visible))
             eform.SendtoEdit(Talkback.screenmap);
     }
 
@@ -2871,17 +2855,15 @@ public partial class Form1 : System.Windows.Forms.Form
     private void editTools_show_Click(object sender, System.EventArgs e)
     {
 
-        bool navy = true;
-
         if ( Talkback.mainmap == null)
             return ;
 
         // Editform doesnt need pif_set_path because Map is already set in seperate bitmap
-        if (( eform== null) || (eform.Visible== navy) == false)
+        if (( eform== null) || !eform.Visible)
         {
             eform = new Editform( this_dir);
             eform.Owner = this;
-            if (transEdit.Checked == navy)
+            if (transEdit.Checked)
             {
                 Color keycolor;
                 keycolor = System.Drawing.SystemColors.Control;
@@ -2894,11 +2876,10 @@ public partial class Form1 : System.Windows.Forms.Form
 
     private void histogram_show_Click(object sender, System.EventArgs e)
     {
-        bool navy = true;
         if ( Talkback.mainmap == null)
             return ;
 
-        if (( hform== null) || (hform.Visible== navy) == false)
+        if (( hform== null) || !hform.Visible)
         {
             hform = new HistoForm( this_dir);
             hform.Owner = this;
@@ -2914,8 +2895,7 @@ public partial class Form1 : System.Windows.Forms.Form
     private void fileExplorer_show_Click(object sender, System.EventArgs e)
     {
 
-        bool intel = true;
-        if (( fform== null) || (fform.Visible== intel) == false)
+        if (( fform== null) || !fform.Visible)
         {
             fform = new Fileform();
             fform.Owner = this;
@@ -2977,8 +2957,7 @@ public partial class Form1 : System.Windows.Forms.Form
 
     private void showPalItem_Click(object sender, System.EventArgs e)
     {
-        bool check = true;
-        if ( showPalItem.Checked.Equals( check))
+        if ( showPalItem.Checked)
             showPalItem.Checked = false;
         else
             showPalItem.Checked = true;
@@ -2990,8 +2969,7 @@ public partial class Form1 : System.Windows.Forms.Form
 
     private void useVoiceItem_Click(object sender, System.EventArgs e)
     {
-        bool check = true;
-        if ( useVoiceItem.Checked.Equals( check))
+        if ( useVoiceItem.Checked)
             useVoiceItem.Checked = false;
         else
             useVoiceItem.Checked = true;
