@@ -1288,14 +1288,14 @@ public partial class Form1 : System.Windows.Forms.Form
                         {
                             // Each character is narrowed to a single byte. Characters above 255 do
                             // not keep their value.
-                            cbyte[x] = (byte)System.Convert.ToChar(imgcomment.Substring(x,1));
+                            cbyte[x] = (byte)imgcomment[x];
                             x = x + 1;
                         }
-                        cbyte[imgcomment.Length] = System.Convert.ToByte(0);
+                        cbyte[imgcomment.Length] = 0;
                         // The comment replaces the last property item in the array rather than
                         // adding a new one. Type 2 is the GDI+ ASCII property type.
                         z = parr.Length-1;
-                        parr[z].Type = System.Convert.ToInt16(2);
+                        parr[z].Type = 2;
                         parr[z].Id = 800;
                         // Len must count the terminating zero. "abc" gives Len 4.
                         parr[z].Len = imgcomment.Length+1;
@@ -1352,7 +1352,7 @@ public partial class Form1 : System.Windows.Forms.Form
                         }
                         enc = Encoder.Compression;
                         eps = new EncoderParameters(1);
-                        epara = new EncoderParameter(enc,System.Convert.ToInt64(2));
+                        epara = new EncoderParameter(enc,(long)EncoderValue.CompressionLZW);
                         eps.Param[0] = epara;
                         // Macaw images are written through the Mcaw_utils writer to
                         // Talkback.currentfile, not filename, and the TIFF encoder settings are
@@ -1495,7 +1495,7 @@ public partial class Form1 : System.Windows.Forms.Form
         // gamma-adjusted.
         ia.SetGamma(Talkback.mon_gamma, System.Drawing.Imaging.ColorAdjustType.Bitmap);
         Rectangle sdraw = new Rectangle( 0,0,pictureBox1.Width,pictureBox1.Height);
-        pg.DrawImage( (Image) Talkback.screenmap, sdraw, 0, 0, Talkback.screenmap.Width, Talkback.screenmap.Height, GraphicsUnit.Pixel, ia);
+        pg.DrawImage( Talkback.screenmap, sdraw, 0, 0, Talkback.screenmap.Width, Talkback.screenmap.Height, GraphicsUnit.Pixel, ia);
 
         // Draw spy
         if (spying)
@@ -1506,7 +1506,7 @@ public partial class Form1 : System.Windows.Forms.Form
             // The magnifier is a fixed 160x160 box centred on the cursor, with its label drawn
             // just below it.
             newselect = new Rectangle(now.X-80,now.Y-80,160,160);
-            pg.DrawImage( (Image) Talkback.spymap,newselect,0,0,Talkback.spymap.Width,Talkback.spymap.Height, GraphicsUnit.Pixel,ia);
+            pg.DrawImage( Talkback.spymap,newselect,0,0,Talkback.spymap.Width,Talkback.spymap.Height, GraphicsUnit.Pixel,ia);
             pg.DrawString(magnifierItem.Text, this.drawFont, this.drawBrush, now.X-80, now.Y+80, this.drawFormat);
         }
 
@@ -1721,7 +1721,7 @@ public partial class Form1 : System.Windows.Forms.Form
         string[] aspect;
         // Width over height of the selection in screen pixels. If the height is still 0 with a
         // non-zero width, the result is infinity.
-        float s2 = (float)Talkback.select.Width/(float)Talkback.select.Height;
+        float ratio = (float)Talkback.select.Width/(float)Talkback.select.Height;
         aspect = new string[10];
         float w, h, sx, sy;
         // Selection size in image pixels. A 300-pixel-wide selection with hscale 4 and zoom 2 is
@@ -1739,8 +1739,7 @@ public partial class Form1 : System.Windows.Forms.Form
         sy = Talkback.vport_y + (float)now.Y*Talkback.vscale/(float)Talkback.zoom;
         aspect[6] = sy.ToString("f0");
         aspect[7] = "  (";
-        float sw = s2;
-        aspect[8] = sw.ToString("f2");
+        aspect[8] = ratio.ToString("f2");
         aspect[9] = ":1)";
         stat3.Text = string.Concat(aspect);
 
@@ -1762,9 +1761,6 @@ public partial class Form1 : System.Windows.Forms.Form
 	private void Form1_Paint( object sender, System.Windows.Forms.PaintEventArgs e)
 	{
 
-        object o = null;
-        System.EventArgs ee = null;
-
         // Painting the form always repaints the picture box as well.
         pictureBox1.Invalidate();
 
@@ -1780,8 +1776,7 @@ public partial class Form1 : System.Windows.Forms.Form
         {
             Talkback.currentfile = Talkback.remotefile;
             op1.Text = Talkback.remotefile;
-            o = op1;
-            op1_Click(o,ee);
+            op1_Click(op1,null);
             Talkback.remotefile = "";
         }
 
@@ -1807,14 +1802,12 @@ public partial class Form1 : System.Windows.Forms.Form
         float tsiz1 = 1/Talkback.vscale;
         stat4.Text = tsiz1.ToString("f3");
         object[] aspect;
-        float asp2;
         aspect = new object[6];
         aspect[0] = Talkback.mainmap.Width;
         aspect[1] = " x ";
         aspect[2] = Talkback.mainmap.Height;
         aspect[3] = "  (";
-        asp2 = scale;
-        aspect[4] = asp2.ToString("f2");
+        aspect[4] = scale.ToString("f2");
         aspect[5] = ":1)";
         stat3.Text = string.Concat(aspect);
 	}
@@ -1834,14 +1827,12 @@ public partial class Form1 : System.Windows.Forms.Form
         Talkback.hscale = (float)Talkback.mainmap.Width/(float)pictureBox1.Width;
 
         object[] aspect;
-        float asp2;
         aspect = new object[6];
         aspect[0] = Talkback.mainmap.Width;
         aspect[1] = " x ";
         aspect[2] = Talkback.mainmap.Height;
         aspect[3] = "  (";
-        asp2 = scale;
-        aspect[4] = asp2.ToString("f2");
+        aspect[4] = scale.ToString("f2");
         aspect[5] = ":1)";
         float tsiz1 = 1/Talkback.vscale;
         stat4.Text = tsiz1.ToString("f3");
@@ -1863,10 +1854,9 @@ public partial class Form1 : System.Windows.Forms.Form
         Talkback.distort_source.Y = Talkback.screenmap.Height/2;
         Talkback.vignette_source.X = 0;
         Talkback.vignette_source.Y = 0;
-        object s = scale_val;
         // Re-runs the scale text handler so items that depend on it are refreshed for the new
         // size.
-        paste_transparency_TextChanged(s,e);
+        paste_transparency_TextChanged(scale_val,e);
         this.Width = pictureBox1.Width+25;
         pictureBox1.Invalidate();
 
@@ -2043,9 +2033,7 @@ public partial class Form1 : System.Windows.Forms.Form
         // While enabled, the edit window's Control-coloured areas become see-through.
         if ((eform!=null) && ( eform.Visible && transEdit.Checked))
         {
-            Color keycolor;
-            keycolor = System.Drawing.SystemColors.Control;
-            eform.TransparencyKey = keycolor;
+            eform.TransparencyKey = System.Drawing.SystemColors.Control;
         }
         if ((eform!=null) && ( eform.Visible && transEdit.Checked==false))
         {
@@ -2057,7 +2045,6 @@ public partial class Form1 : System.Windows.Forms.Form
     {
         Bitmap temp= null;
         int wid2, hi2, wid3, hi3;
-        Exception ex = null;
     // Copy routine for whole image clipboard
 
         if (Talkback.mainmap==null) return ;
@@ -2085,12 +2072,11 @@ public partial class Form1 : System.Windows.Forms.Form
             // Clone throws if the rectangle leaves the image bounds. The catch below reports it.
             temp = Talkback.mainmap.Clone( rect1, Talkback.mainmap.PixelFormat);
             Clipboard.Clear();
-            Clipboard.SetImage((Image)temp);
+            Clipboard.SetImage(temp);
             temp.Dispose();
         }
-        catch(Exception cex)
+        catch(Exception ex)
         {
-            ex = cex;
             System.Windows.Forms.MessageBox.Show(ex.Message);
             this.Cursor = System.Windows.Forms.Cursors.Default;
         }
@@ -2108,7 +2094,6 @@ public partial class Form1 : System.Windows.Forms.Form
 
     temp = null;
     blit = null;
-    Exception ex = null;
     this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
     try
     {
@@ -2157,8 +2142,7 @@ public partial class Form1 : System.Windows.Forms.Form
         aspect[1] = " x ";
         aspect[2] = Talkback.mainmap.Height;
         aspect[3] = "  (";
-        float asp2 = scale;
-        aspect[4] = asp2.ToString("f2");
+        aspect[4] = scale.ToString("f2");
         aspect[5] = ":1)";
         stat3.Text = string.Concat(aspect) ;
         // ResizeEnd resets the selection and rebuilds the screen map. Zoom and viewport are set
@@ -2175,12 +2159,10 @@ public partial class Form1 : System.Windows.Forms.Form
         Talkback.bits = 24;
         stat5.Text = "";
         this.Text = "PixelWrench Macaw - Clipboard Image";
-        object myobj = scale_val;
-        paste_transparency_TextChanged(myobj,e);
+        paste_transparency_TextChanged(scale_val,e);
     }
-    catch(Exception pex)
+    catch(Exception ex)
     {
-        ex = pex;
         System.Windows.Forms.MessageBox.Show(ex.Message);
         this.Cursor = System.Windows.Forms.Cursors.Default;
     }
@@ -2208,7 +2190,7 @@ public partial class Form1 : System.Windows.Forms.Form
         PixelFormat fmt = Talkback.undomap.PixelFormat;
         Rectangle rect1 = new Rectangle(0,0,Talkback.undomap.Width,Talkback.undomap.Height);
         // A clone is kept, so undomap can be disposed right after.
-        Talkback.mainmap = (Bitmap) Talkback.undomap.Clone(rect1,fmt);
+        Talkback.mainmap = Talkback.undomap.Clone(rect1,fmt);
         Talkback.undomap.Dispose();
         Talkback.undomap = null;
         scale = (float)Talkback.mainmap.Width/(float)Talkback.mainmap.Height;
@@ -2235,8 +2217,7 @@ public partial class Form1 : System.Windows.Forms.Form
         aspect[1] = " x ";
         aspect[2] = Talkback.mainmap.Height;
         aspect[3] = "  (";
-        float asp2 = scale;
-        aspect[4] = asp2.ToString("f2");
+        aspect[4] = scale.ToString("f2");
         aspect[5] = ":1)";
         stat3.Text = string.Concat(aspect);
         float tsiz = 1/Talkback.vscale;
@@ -2246,8 +2227,7 @@ public partial class Form1 : System.Windows.Forms.Form
         pictureBox1.Invalidate();
         if ((eform!=null) && ( eform.Visible))
             eform.SendtoEdit(Talkback.screenmap);
-        object scalevalobj = scale_val;
-        paste_transparency_TextChanged(scalevalobj,e);
+        paste_transparency_TextChanged(scale_val,e);
     }
 
     /// <summary>
@@ -2276,11 +2256,11 @@ public partial class Form1 : System.Windows.Forms.Form
         Rectangle rect1 = new Rectangle(wid3,hi3,wid2,hi2);
 
         // Clone throws if the selection reaches outside the image.
-        temp = (Bitmap) Talkback.mainmap.Clone(rect1,fmt);
+        temp = Talkback.mainmap.Clone(rect1,fmt);
         Talkback.mainmap.Dispose();
         Rectangle rect2 = new Rectangle(0,0,temp.Width,temp.Height);
         // A second clone gives mainmap a bitmap of its own before temp is disposed.
-        Talkback.mainmap = (Bitmap)temp.Clone(rect2,fmt);
+        Talkback.mainmap = temp.Clone(rect2,fmt);
         temp.Dispose();
         scale = (float)Talkback.mainmap.Width/(float)Talkback.mainmap.Height;
         pictureBox1.Height = this.Height - 96;
@@ -2293,8 +2273,7 @@ public partial class Form1 : System.Windows.Forms.Form
         aspect[1] = " x ";
         aspect[2] = Talkback.mainmap.Height;
         aspect[3] = "  (";
-        float asp2 = scale;
-        aspect[4] = asp2.ToString("f2");
+        aspect[4] = scale.ToString("f2");
         aspect[5] = ":1)";
         stat3.Text = string.Concat(aspect);
 
@@ -2384,7 +2363,7 @@ public partial class Form1 : System.Windows.Forms.Form
             br = new SolidBrush(Color.Black);
             g.FillRectangle( br, 0, 0, rotate_map.Width, rotate_map.Height);
             mx = new System.Drawing.Drawing2D.Matrix();
-            pt = new PointF((float)(rotate_map.Width>>1),(float)(rotate_map.Height>>1));
+            pt = new PointF(rotate_map.Width>>1,rotate_map.Height>>1);
             mx.RotateAt((float)angle, pt);
             g.Transform = mx;
             g.TranslateTransform( cx, cy);
@@ -2396,7 +2375,7 @@ public partial class Form1 : System.Windows.Forms.Form
 
             Talkback.mainmap.Dispose();
             Rectangle rect1 = new Rectangle(0, 0, rotate_map.Width, rotate_map.Height);
-            Talkback.mainmap = (Bitmap)rotate_map.Clone(rect1,fmt);
+            Talkback.mainmap = rotate_map.Clone(rect1,fmt);
             rotate_map.Dispose();
             scale = (float)Talkback.mainmap.Width/(float)Talkback.mainmap.Height;
             pictureBox1.Height = this.Height - 96;
@@ -2409,8 +2388,7 @@ public partial class Form1 : System.Windows.Forms.Form
             aspect[1] = " x ";
             aspect[2] = Talkback.mainmap.Height;
             aspect[3] = "  (";
-            float asp2 = scale;
-            aspect[4] = asp2.ToString("f2");
+            aspect[4] = scale.ToString("f2");
             aspect[5] = ":1)";
             stat3.Text = string.Concat(aspect);
 
@@ -2420,8 +2398,7 @@ public partial class Form1 : System.Windows.Forms.Form
             this.Cursor = System.Windows.Forms.Cursors.Default;
 
             Form1_ResizeEnd(sender,e);
-            object myscaleobj = scale_val;
-            paste_transparency_TextChanged(myscaleobj,e);
+            paste_transparency_TextChanged(scale_val,e);
 
     }
 
@@ -2461,7 +2438,7 @@ public partial class Form1 : System.Windows.Forms.Form
 
         Talkback.mainmap.Dispose();
         Rectangle rect1 = new Rectangle(0, 0, scale_map.Width, scale_map.Height);
-        Talkback.mainmap = (Bitmap)scale_map.Clone(rect1,fmt);
+        Talkback.mainmap = scale_map.Clone(rect1,fmt);
         scale_map.Dispose();
         // Zoom and viewport are reset before ResizeEnd, so its screen map shows the whole image.
         Talkback.zoom = 1;
@@ -2569,8 +2546,8 @@ public partial class Form1 : System.Windows.Forms.Form
         Rectangle rect1;
         // The source rectangle is the viewport: 1/zoom of the image from (vport_x, vport_y). At
         // zoom 2 on a 2400x1600 image it is 1200x800.
-        Rectangle rect2 = new Rectangle((int)((float)Talkback.vport_x),(int)((float)Talkback.vport_y),
-            (int)Talkback.mainmap.Width/Talkback.zoom,(int)Talkback.mainmap.Height/Talkback.zoom);
+        Rectangle rect2 = new Rectangle((int)Talkback.vport_x,(int)Talkback.vport_y,
+            Talkback.mainmap.Width/Talkback.zoom,Talkback.mainmap.Height/Talkback.zoom);
 
         rect1 = new Rectangle(0,0,pictureBox1.Width,pictureBox1.Height);
         dcs.DrawImage(Talkback.mainmap,rect1,rect2,GraphicsUnit.Pixel);
@@ -2591,7 +2568,7 @@ public partial class Form1 : System.Windows.Forms.Form
         Talkback.undomap = null;
         PixelFormat fmt = Talkback.mainmap.PixelFormat;
         Rectangle rect1 = new Rectangle(0,0,Talkback.mainmap.Width,Talkback.mainmap.Height);
-        Talkback.undomap =  (Bitmap) Talkback.mainmap.Clone(rect1,fmt);
+        Talkback.undomap =  Talkback.mainmap.Clone(rect1,fmt);
         this.Cursor = System.Windows.Forms.Cursors.Default;
         undoPopup.Enabled = true;
         undoItem.Enabled = true;
@@ -2614,9 +2591,6 @@ public partial class Form1 : System.Windows.Forms.Form
 
     private void whiteBalance_Click(object sender, System.EventArgs e)
     {
-        Exception ex = null;
-
-        Region nothing = null;
         if (Talkback.mainmap==null) return ;
         MakeUndo();
 
@@ -2629,15 +2603,12 @@ public partial class Form1 : System.Windows.Forms.Form
 
         try
         {
-            nothing = null;
-
             Rectangle wbrect = new Rectangle(wid3,hi2,wid2,hi3);
 
-            CallDLL(Talkback.thedll, "whitebalance", Talkback.mainmap, wbrect, nothing, 1, 1, true, true, true, false );
+            CallDLL(Talkback.thedll, "whitebalance", Talkback.mainmap, wbrect, null, 1, 1, true, true, true, false );
         }
-        catch (Exception pex)
+        catch (Exception ex)
         {
-            ex = pex;
             undoItem_Click(sender,e);
             System.Windows.Forms.MessageBox.Show(ex.Message);
         }
@@ -2694,11 +2665,9 @@ public partial class Form1 : System.Windows.Forms.Form
     {
 
         int wid2, hi2, wid3, hi3;
-        Region nothing = null;
         if (Talkback.mainmap==null) return ;
         MakeUndo();
 
-        nothing = null;
         hi2 = (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
         wid3= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
         wid2 = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
@@ -2719,12 +2688,12 @@ public partial class Form1 : System.Windows.Forms.Form
         {
             Rectangle rect1 = new Rectangle(wid3,hi2,wid2,hi3);
             // The last CallDLL argument selects the operation: true is dilate, false is erode.
-            CallDLL(Talkback.thedll, "dilate_erode", Talkback.mainmap, rect1 , nothing, 0, 0, Talkback.red, Talkback.grn, Talkback.blu,true);
+            CallDLL(Talkback.thedll, "dilate_erode", Talkback.mainmap, rect1 , null, 0, 0, Talkback.red, Talkback.grn, Talkback.blu,true);
         }
         if (sender==erodeItem)
         {
             Rectangle rect1 = new Rectangle(wid3,hi2,wid2,hi3);
-            CallDLL(Talkback.thedll, "dilate_erode", Talkback.mainmap, rect1 , nothing, 0, 0, Talkback.red, Talkback.grn, Talkback.blu,false);
+            CallDLL(Talkback.thedll, "dilate_erode", Talkback.mainmap, rect1 , null, 0, 0, Talkback.red, Talkback.grn, Talkback.blu,false);
         }
         MakeScreenMap();
         pictureBox1.Invalidate();
@@ -2736,11 +2705,9 @@ public partial class Form1 : System.Windows.Forms.Form
     {
 
         int wid2, hi2, wid3, hi3;
-        Region nothing = null;
         if (Talkback.mainmap==null) return ;
         MakeUndo();
 
-        nothing = null;
         hi2 = (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
         wid3= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
         wid2 = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
@@ -2758,7 +2725,7 @@ public partial class Form1 : System.Windows.Forms.Form
         }
 
         Rectangle rect1 = new Rectangle(wid3,hi2,wid2,hi3);
-        CallDLL(Talkback.thedll, "salt_pepper", Talkback.mainmap, rect1 , nothing, 0, 0, Talkback.red, Talkback.grn, Talkback.blu,true);
+        CallDLL(Talkback.thedll, "salt_pepper", Talkback.mainmap, rect1 , null, 0, 0, Talkback.red, Talkback.grn, Talkback.blu,true);
         MakeScreenMap();
         pictureBox1.Invalidate();
         if ((eform!=null) && ( eform.Visible))
@@ -2779,7 +2746,6 @@ public partial class Form1 : System.Windows.Forms.Form
     {
         about ab = null;
         string hlp = null;
-        ab = null;
         if (sender==help1)
         {
             System.IO.Directory.SetCurrentDirectory( this_dir);
@@ -2865,9 +2831,7 @@ public partial class Form1 : System.Windows.Forms.Form
             eform.Owner = this;
             if (transEdit.Checked)
             {
-                Color keycolor;
-                keycolor = System.Drawing.SystemColors.Control;
-                eform.TransparencyKey = keycolor;
+                eform.TransparencyKey = System.Drawing.SystemColors.Control;
             }
             eform.Show();
             eform.SendtoEdit(Talkback.screenmap);
