@@ -1472,12 +1472,12 @@ public partial class Form1 : System.Windows.Forms.Form
 
         Graphics pg = null;
         ImageAttributes ia = null;
-        Rectangle newselect;
+        Rectangle spyrect;
         Region myreg = null;
         Pen mypen;
         SolidBrush br;
-        Pen spypen;
-        spypen = null;
+        Pen linepen;
+        linepen = null;
         myreg = null;
         br = null;
         mypen = null;
@@ -1505,8 +1505,8 @@ public partial class Form1 : System.Windows.Forms.Form
             pg.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
             // The magnifier is a fixed 160x160 box centred on the cursor, with its label drawn
             // just below it.
-            newselect = new Rectangle(now.X-80,now.Y-80,160,160);
-            pg.DrawImage( Talkback.spymap,newselect,0,0,Talkback.spymap.Width,Talkback.spymap.Height, GraphicsUnit.Pixel,ia);
+            spyrect = new Rectangle(now.X-80,now.Y-80,160,160);
+            pg.DrawImage( Talkback.spymap,spyrect,0,0,Talkback.spymap.Width,Talkback.spymap.Height, GraphicsUnit.Pixel,ia);
             pg.DrawString(magnifierItem.Text, this.drawFont, this.drawBrush, now.X-80, now.Y+80, this.drawFormat);
         }
 
@@ -1546,14 +1546,14 @@ public partial class Form1 : System.Windows.Forms.Form
 
         if ( line_tool)
         {
-            spypen = new Pen(Talkback.color,1.0f);
-            pg.DrawLine( spypen, mdown.X, mdown.Y, now.X, now.Y);
+            linepen = new Pen(Talkback.color,1.0f);
+            pg.DrawLine( linepen, mdown.X, mdown.Y, now.X, now.Y);
         }
         ia.Dispose();
         if (myreg != null) myreg.Dispose();
         if (br != null) br.Dispose();
         if (mypen != null) mypen.Dispose();
-        if (spypen != null) spypen.Dispose();
+        if (linepen != null) linepen.Dispose();
 	}
 
 
@@ -1871,7 +1871,7 @@ public partial class Form1 : System.Windows.Forms.Form
 	private void stat4_Click(object sender, System.EventArgs e)
 	{
 
-    int h = default, g = default;
+    int width = default, height = default;
 
         if (Talkback.mainmap==null) return ;
 
@@ -1887,33 +1887,33 @@ public partial class Form1 : System.Windows.Forms.Form
         if (asp1>=scale)
         {
             if ( Talkback.mainmap.Height+96>scr.Height)
-                g = scr.Height;
+                height = scr.Height;
             else
-                g = Talkback.mainmap.Height+96;
+                height = Talkback.mainmap.Height+96;
             // Example: the screen is limited to 896 high and scale is 1.5, so the window is
             // (896-96)*1.5+20 = 1220 wide.
-            h = (int)((float)(g-96)*scale+20);
+            width = (int)((float)(height-96)*scale+20);
         }
         else if (asp1<scale)
         {
             if ( Talkback.mainmap.Width+20>scr.Width)
-                h = scr.Width;
+                width = scr.Width;
             else
-                h = Talkback.mainmap.Width+20;
-            g = (int)((float)(h-20)/scale+96);
+                width = Talkback.mainmap.Width+20;
+            height = (int)((float)(width-20)/scale+96);
         }
 
         // If the fitted size would be no larger than the image plus its margins and fits on
         // screen, the window is set to show the image at exactly 1:1.
-        if (g<=Talkback.mainmap.Height+98&&g<scr.Height&&h<=Talkback.mainmap.Width+28&&h<scr.Width)
+        if (height<=Talkback.mainmap.Height+98&&height<scr.Height&&width<=Talkback.mainmap.Width+28&&width<scr.Width)
         {
             this.Height = Talkback.mainmap.Height + 96;
             this.Width = Talkback.mainmap.Width + 25;
         }
         else
         {
-            this.Height = g;
-            this.Width = h;
+            this.Height = height;
+            this.Width = width;
         }
         pictureBox1.Height = this.Height - 96;
         pictureBox1.Width =  this.Width - 25;
@@ -2044,7 +2044,7 @@ public partial class Form1 : System.Windows.Forms.Form
     private void copyItem_Click( object sender, System.EventArgs e)
     {
         Bitmap temp= null;
-        int wid2, hi2, wid3, hi3;
+        int x, y, w, h;
     // Copy routine for whole image clipboard
 
         if (Talkback.mainmap==null) return ;
@@ -2053,22 +2053,22 @@ public partial class Form1 : System.Windows.Forms.Form
         {
             // The selection is converted to image coordinates with the same mapping as the mouse
             // handlers.
-            hi2 =(int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
-            wid2= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
-            wid3 = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
-            hi3 = (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom);
+            y =(int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
+            x= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
+            w = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
+            h = (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom);
             // If the select rect is the maximum and wide/tall enough to accomodate viewport, full image is saved
             if ( ( Talkback.select.X==0 )&& (Talkback.select.Width>=Talkback.screenmap.Width ))
             {
-                wid2 = 0;
-                wid3 = Talkback.mainmap.Width;
+                x = 0;
+                w = Talkback.mainmap.Width;
             }
             if ( ( Talkback.select.Y==0 )&& (Talkback.select.Height>=Talkback.screenmap.Height ))
             {
-                hi2 = 0;
-                hi3 = Talkback.mainmap.Height;
+                y = 0;
+                h = Talkback.mainmap.Height;
             }
-            Rectangle rect1 = new Rectangle( wid2, hi2,wid3, hi3);
+            Rectangle rect1 = new Rectangle( x, y,w, h);
             // Clone throws if the rectangle leaves the image bounds. The catch below reports it.
             temp = Talkback.mainmap.Clone( rect1, Talkback.mainmap.PixelFormat);
             Clipboard.Clear();
@@ -2245,15 +2245,15 @@ public partial class Form1 : System.Windows.Forms.Form
         MakeUndo();
 
         this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
-        int wid2, hi2, wid3, hi3;
-        hi3 = (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
-        wid3= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
-        wid2 = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
-        hi2 = (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom);
+        int x, y, w, h;
+        y = (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
+        x= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
+        w = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
+        h = (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom);
 
         PixelFormat fmt = Talkback.mainmap.PixelFormat;
 
-        Rectangle rect1 = new Rectangle(wid3,hi3,wid2,hi2);
+        Rectangle rect1 = new Rectangle(x,y,w,h);
 
         // Clone throws if the selection reaches outside the image.
         temp = Talkback.mainmap.Clone(rect1,fmt);
@@ -2419,13 +2419,13 @@ public partial class Form1 : System.Windows.Forms.Form
         }
         // Text is parsed before MakeUndo, so bad input leaves the undo copy unchanged. A value
         // that rounds to 0 pixels makes the Bitmap constructor throw.
-        double multi = (System.Convert.ToDouble(this.scale_val.Text)/100.0);
+        double factor = (System.Convert.ToDouble(this.scale_val.Text)/100.0);
         MakeUndo();
     // Scale routine for Bicubic interpolation
         Rectangle source;
         Rectangle target;
         PixelFormat fmt = Talkback.mainmap.PixelFormat;
-        scale_map = new Bitmap( ((int)((float)Talkback.mainmap.Width*multi)), ((int)((float)Talkback.mainmap.Height*multi)
+        scale_map = new Bitmap( ((int)((float)Talkback.mainmap.Width*factor)), ((int)((float)Talkback.mainmap.Height*factor)
            ), PixelFormat.Format24bppRgb);
 
         g = Graphics.FromImage(scale_map);
@@ -2594,16 +2594,15 @@ public partial class Form1 : System.Windows.Forms.Form
         if (Talkback.mainmap==null) return ;
         MakeUndo();
 
-        int wid2, hi2, wid3, hi3;
-        // In this handler wid3/hi2 are the origin and wid2/hi3 are the size.
-        hi2 = (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
-        wid3= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
-        wid2 = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
-        hi3 = (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom);
+        int x, y, w, h;
+        y = (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
+        x= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
+        w = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
+        h = (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom);
 
         try
         {
-            Rectangle wbrect = new Rectangle(wid3,hi2,wid2,hi3);
+            Rectangle wbrect = new Rectangle(x,y,w,h);
 
             CallDLL(Talkback.thedll, "whitebalance", Talkback.mainmap, wbrect, null, 1, 1, true, true, true, false );
         }
@@ -2664,35 +2663,35 @@ public partial class Form1 : System.Windows.Forms.Form
     private void dilateItem_Click(object sender, System.EventArgs e)
     {
 
-        int wid2, hi2, wid3, hi3;
+        int x, y, w, h;
         if (Talkback.mainmap==null) return ;
         MakeUndo();
 
-        hi2 = (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
-        wid3= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
-        wid2 = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
-        hi3 = (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom);
+        y = (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
+        x= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
+        w = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
+        h = (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom);
         // If the select rect is the maximum and wide/tall enough to accomodate viewport, full image is saved
         if ( ( Talkback.select.X==0 )&& (Talkback.select.Width>=Talkback.screenmap.Width ))
         {
-            wid3 = 0;
-            wid2 = Talkback.mainmap.Width;
+            x = 0;
+            w = Talkback.mainmap.Width;
         }
         if ( ( Talkback.select.Y==0 )&& (Talkback.select.Height>=Talkback.screenmap.Height ))
         {
-            hi2 = 0;
-            hi3 = Talkback.mainmap.Height;
+            y = 0;
+            h = Talkback.mainmap.Height;
         }
 
         if (sender==dilateItem)
         {
-            Rectangle rect1 = new Rectangle(wid3,hi2,wid2,hi3);
+            Rectangle rect1 = new Rectangle(x,y,w,h);
             // The last CallDLL argument selects the operation: true is dilate, false is erode.
             CallDLL(Talkback.thedll, "dilate_erode", Talkback.mainmap, rect1 , null, 0, 0, Talkback.red, Talkback.grn, Talkback.blu,true);
         }
         if (sender==erodeItem)
         {
-            Rectangle rect1 = new Rectangle(wid3,hi2,wid2,hi3);
+            Rectangle rect1 = new Rectangle(x,y,w,h);
             CallDLL(Talkback.thedll, "dilate_erode", Talkback.mainmap, rect1 , null, 0, 0, Talkback.red, Talkback.grn, Talkback.blu,false);
         }
         MakeScreenMap();
@@ -2704,27 +2703,27 @@ public partial class Form1 : System.Windows.Forms.Form
     private void salt_pepper_Click(object sender, System.EventArgs e)
     {
 
-        int wid2, hi2, wid3, hi3;
+        int x, y, w, h;
         if (Talkback.mainmap==null) return ;
         MakeUndo();
 
-        hi2 = (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
-        wid3= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
-        wid2 = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
-        hi3 = (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom);
+        y = (int)(Talkback.vport_y + (float)Talkback.select.Y*Talkback.vscale/(float)Talkback.zoom);
+        x= (int)(Talkback.vport_x + (float)Talkback.select.X*Talkback.hscale/(float)Talkback.zoom);
+        w = (int)((float)Talkback.select.Width*Talkback.hscale/(float)Talkback.zoom);
+        h = (int)((float)Talkback.select.Height*Talkback.vscale/(float)Talkback.zoom);
         // If the select rect is the maximum and wide/tall enough to accomodate viewport, full image is saved
         if ( ( Talkback.select.X==0 )&& (Talkback.select.Width>=Talkback.screenmap.Width ))
         {
-            wid3 = 0;
-            wid2 = Talkback.mainmap.Width;
+            x = 0;
+            w = Talkback.mainmap.Width;
         }
         if ( ( Talkback.select.Y==0 )&& (Talkback.select.Height>=Talkback.screenmap.Height ))
         {
-            hi2 = 0;
-            hi3 = Talkback.mainmap.Height;
+            y = 0;
+            h = Talkback.mainmap.Height;
         }
 
-        Rectangle rect1 = new Rectangle(wid3,hi2,wid2,hi3);
+        Rectangle rect1 = new Rectangle(x,y,w,h);
         CallDLL(Talkback.thedll, "salt_pepper", Talkback.mainmap, rect1 , null, 0, 0, Talkback.red, Talkback.grn, Talkback.blu,true);
         MakeScreenMap();
         pictureBox1.Invalidate();
@@ -2801,8 +2800,8 @@ public partial class Form1 : System.Windows.Forms.Form
         }
         // The label shows 80 / spysize as the magnification. spysize 20 gives 4X. spysize 0
         // throws.
-        int divsor = 80 / spysize;
-        mag2 = divsor.ToString();
+        int divisor = 80 / spysize;
+        mag2 = divisor.ToString();
         magnifierItem.Text = "Magnifier ("+mag2+"X) "+source;
     }
 
