@@ -878,7 +878,6 @@ namespace PW_Macaw
 			uint col=0;
 			uint row=0;
 			PixelFormat aformat;
-			Exception ex=null;
 
 			aformat = map.PixelFormat;
 			Rectangle mrect = new Rectangle(0, 0, map.Width, map.Height);
@@ -951,9 +950,8 @@ namespace PW_Macaw
 				// Hands focus back to the owner window after each histogram update.
 				Owner.Activate();
 			} //end try
-			catch(Exception e)
+			catch(Exception ex)
 			{
-				ex = e;
 				map.UnlockBits(bitmapData);
 				MessageBox.Show(ex.Message);
 			};
@@ -1251,10 +1249,10 @@ namespace PW_Macaw
 			edit_op="vignette";
             int temp = Convert.ToInt32(vig_bar.Value) - 100;
             vignette1.Text = " Vignette " + temp.ToString();
-			decimal x = vig_spin.Value;
+			decimal radius = vig_spin.Value;
 			// The vignette amount is the offset from 100. The spin value is scaled by 100 before
 			// it is passed.
-			do_edit((float)(vig_bar.Value-100),(float)x*100.0f,0,false,ctrl);
+			do_edit((float)(vig_bar.Value-100),(float)radius*100.0f,0,false,ctrl);
 
 			Rectangle rect = new Rectangle(0,0,1,1);
 			Owner.Invalidate(rect);
@@ -1324,8 +1322,8 @@ namespace PW_Macaw
 			}
 			if (edit_op.Equals("vignette"))
 			{
-				decimal x = vig_spin.Value;
-				do_edit((float)(vig_bar.Value-100),(float)x*100.0f,0,true,ctrl);
+				decimal radius = vig_spin.Value;
+				do_edit((float)(vig_bar.Value-100),(float)radius*100.0f,0,true,ctrl);
 
 			}
 			if (edit_op.Equals("hue_sat_val"))
@@ -1528,7 +1526,7 @@ namespace PW_Macaw
 					pars[2] = gamma_bar.Value;
                     // The fourth parameter tells the plugin whether the contrast toggle is
                     // pressed: 1 when it is pressed, 0 when it is not.
-                    pars[3] = (conBox.Checked) ? (float)1.0 : (float)0.0;
+                    pars[3] = (conBox.Checked) ? 1f : 0f;
 					Rectangle rect = new Rectangle(x,y,w,h);
 					CallDLL_PARS(Talkback.thedll, "cont_gamma",Talkback.mainmap, rect, dummy_region, pars, rBox.Checked,gBox.Checked,bBox.Checked, last_ctrl_state);
 				}
@@ -1553,7 +1551,7 @@ namespace PW_Macaw
 				if (ld_bar.Value!=100)
 				{
 					Rectangle rect = new Rectangle(x,y,w,h);
-					CallDLL(Talkback.thedll,"lite_dark",Talkback.mainmap,rect,dummy_region,(int)(float)ld_bar.Value,0,rBox.Checked,gBox.Checked,bBox.Checked, last_ctrl_state);
+					CallDLL(Talkback.thedll,"lite_dark",Talkback.mainmap,rect,dummy_region,ld_bar.Value,0,rBox.Checked,gBox.Checked,bBox.Checked, last_ctrl_state);
 				}
 				progressBar1.PerformStep();
 				if (efs_bar.Value!=5)
@@ -1590,11 +1588,11 @@ namespace PW_Macaw
 				{
 					float xdx = Talkback.vport_x + (Talkback.select.X + Talkback.select.Width/2f + Talkback.vignette_source.X)*Talkback.hscale/(float)Talkback.zoom - (x + w/2f);
 					float ydy = Talkback.vport_y + (Talkback.select.Y + Talkback.select.Height/2f + Talkback.vignette_source.Y)*Talkback.vscale/(float)Talkback.zoom - (y + h/2f);
-					decimal z = vig_spin.Value;
+					decimal radius = vig_spin.Value;
 					// The vignette amount is the bar offset from 100, so a value of -100 to 100.
 					// The spin value is scaled by 100, so 0.2 to 5 becomes 20 to 500. Both are
 					// followed by the centre's offset from the middle of rect in mainmap pixels.
-					float[] vpars = {(float)(vig_bar.Value-100), (float)z*100, xdx, ydy};
+					float[] vpars = {(float)(vig_bar.Value-100), (float)radius*100, xdx, ydy};
 					Rectangle rect = new Rectangle(x,y,w,h);
 					CallDLL_PARS(Talkback.thedll,"vignette",Talkback.mainmap, rect,dummy_region, vpars,rBox.Checked,gBox.Checked,bBox.Checked, last_ctrl_state);
 				}
@@ -1626,7 +1624,7 @@ namespace PW_Macaw
 					pars[0] = lo_bar.Value;
 					pars[1] = hi_bar.Value;
 					pars[2] = gamma_bar.Value;
-                    pars[3] = (conBox.Checked) ? (float)1.0 : (float)0.0;
+                    pars[3] = (conBox.Checked) ? 1f : 0f;
 					CallDLL_PARS(Talkback.thedll, "cont_gamma", Talkback.screenmap, Talkback.select, dummy_region, pars, rBox.Checked,gBox.Checked,bBox.Checked, ctrl);
 				}
 				progressBar1.PerformStep();
@@ -1646,7 +1644,7 @@ namespace PW_Macaw
 				if (ld_bar.Value!=100)
 				{
 					CallDLL(Talkback.thedll,"lite_dark",Talkback.screenmap, Talkback.select,dummy_region,
-						(int)(float)ld_bar.Value,0,rBox.Checked,gBox.Checked,bBox.Checked, ctrl);
+						ld_bar.Value,0,rBox.Checked,gBox.Checked,bBox.Checked, ctrl);
 				}
 				progressBar1.PerformStep();
 				if (efs_bar.Value!=5)
@@ -1682,8 +1680,8 @@ namespace PW_Macaw
 				if (vig_bar.Value!=100)
 				{
 					amount[0] = (float)(vig_bar.Value-100);
-					decimal z = vig_spin.Value;
-					amount[1] = (float)z*100.0f ;
+					decimal radius = vig_spin.Value;
+					amount[1] = (float)radius*100.0f ;
 					amount[2] = Talkback.vignette_source.X;
 					amount[3] = Talkback.vignette_source.Y;
 					CallDLL_PARS(Talkback.thedll, "vignette", Talkback.screenmap, Talkback.select, dummy_region, 
@@ -1716,10 +1714,9 @@ namespace PW_Macaw
 			float[] pars={0,0,0,0};
 			float[] vpars={0,0,0,0};
 			Region dummy=null;
-			bool force_gang=true;
 
 			// Swap always runs on its own, even when Combine Edits is checked.
-			if (gangBox.Checked==force_gang && edit_op != "swap") //never gang swap
+			if (gangBox.Checked && edit_op != "swap") //never gang swap
 			{
 				do_gang(commit, ctrl);
 				return;
@@ -1799,7 +1796,7 @@ namespace PW_Macaw
 					pars[0]=lo_val;
 					pars[1]=hi_val;
 					pars[2]=gamma;
-                    pars[3] = (conBox.Checked) ? (float)1.0 : (float)0.0;
+                    pars[3] = (conBox.Checked) ? 1f : 0f;
 					Rectangle rect = new Rectangle(x,y,w,h);
 					CallDLL_PARS(Talkback.thedll, edit_op,Talkback.mainmap, rect, dummy_region, pars,
 						rBox.Checked,gBox.Checked,bBox.Checked, last_ctrl_state);
@@ -1864,7 +1861,7 @@ namespace PW_Macaw
 				pars[0]=lo_val;
 				pars[1]=hi_val;
 				pars[2]=gamma;
-                pars[3] = (conBox.Checked) ? (float)1.0 : (float)0.0;
+                pars[3] = (conBox.Checked) ? 1f : 0f;
 				CallDLL_PARS(Talkback.thedll,edit_op,Talkback.screenmap, Talkback.select,dummy,pars,
 					rBox.Checked,gBox.Checked,bBox.Checked, ctrl);
 				commit_btn.Enabled=true;
@@ -2049,10 +2046,9 @@ namespace PW_Macaw
 		{
 			float r,g,b;
 			float F;
-			int AT;
-			int sel;
+			int sector;
 
-			float PQ,UV,TW;
+			float p,q,t;
 			int rval,gval,bval;
 			float fhue;
 			float fsat,fval;
@@ -2091,24 +2087,23 @@ namespace PW_Macaw
 			b = 127.0f;
 
 			F = (float)(fhue/60.0);
-			AT=(int)Math.Floor(F);
+			sector=(int)Math.Floor(F);
 			float G;
-			G = (float)(F-(float)AT);
-			TW = (float)(fval*(1-fsat));
-			PQ = (float)(fval*(1-fsat*G));
-			UV = (float)(fval*(1-fsat*(1-G)));
+			G = (float)(F-(float)sector);
+			p = (float)(fval*(1-fsat));
+			q = (float)(fval*(1-fsat*G));
+			t = (float)(fval*(1-fsat*(1-G)));
 			bval=0;gval=0;rval=0;
 			if (rBox.Checked)
 			{
 				r = 127.0f;
-				sel=AT;
-                switch (sel)
+                switch (sector)
                 {
                     case 0: r *= fval; break;
-                    case 1: r *= PQ; break;
-                    case 2: r *= TW; break;
-                    case 3: r *= TW; break;
-                    case 4: r *= UV; break;
+                    case 1: r *= q; break;
+                    case 2: r *= p; break;
+                    case 3: r *= p; break;
+                    case 4: r *= t; break;
                     case 5: r *= fval; break;
                 }
 				rval=(int)Math.Max(Math.Min(255.0f,r),0.0f);
@@ -2117,15 +2112,14 @@ namespace PW_Macaw
 			if (gBox.Checked)
 			{
 				g = 127.0f;
-				sel=AT;
-                switch (sel)
+                switch (sector)
                 {
-                    case 0: g *= UV; break;
+                    case 0: g *= t; break;
                     case 1: g *= fval; break;
                     case 2: g *= fval; break;
-                    case 3: g *= PQ; break;
-                    case 4: g *= TW; break;
-                    case 5: g *= TW; break;
+                    case 3: g *= q; break;
+                    case 4: g *= p; break;
+                    case 5: g *= p; break;
                 }
 				gval=(int)Math.Max(Math.Min(255.0f,g),0.0f);
 			};
@@ -2133,15 +2127,14 @@ namespace PW_Macaw
 			if (bBox.Checked)
 			{
 				b = 127.0f;
-				sel=AT;
-                switch (sel)
+                switch (sector)
                 {
-                    case 0: b *= TW; break;
-                    case 1: b *= TW; break;
-                    case 2: b *= UV; break;
+                    case 0: b *= p; break;
+                    case 1: b *= p; break;
+                    case 2: b *= t; break;
                     case 3: b *= fval; break;
                     case 4: b *= fval; break;
-                    case 5: b *= PQ; break;
+                    case 5: b *= q; break;
                 }
 				bval=(int)Math.Max(Math.Min(255.0f,b),0.0f);
 			};
@@ -2241,7 +2234,7 @@ namespace PW_Macaw
 			Directory.SetCurrentDirectory(this_dir);
 			dest = "/htm/etools.htm";
 			help_topic="PW_macaw.chm";
-			Help.ShowHelp(this, help_topic, HelpNavigator.Topic, (object)dest);
+			Help.ShowHelp(this, help_topic, HelpNavigator.Topic, dest);
 		}
     } // end Editform class
 }
