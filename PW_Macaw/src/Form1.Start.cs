@@ -25,11 +25,11 @@ public partial class Form1
     /// </summary>
     internal static RegistryKey OpenSettings()
     {
-        RegistryKey rk_PW = Registry.CurrentUser.CreateSubKey("Software");
-        RegistryKey rk_company = rk_PW.CreateSubKey("Lanrolia");
+        RegistryKey rk_software = Registry.CurrentUser.CreateSubKey("Software");
+        RegistryKey rk_company = rk_software.CreateSubKey("Lanrolia");
         RegistryKey rk_app = rk_company.CreateSubKey("PW_Macaw");
         rk_company.Close();
-        rk_PW.Close();
+        rk_software.Close();
         return rk_app;
     }
 

@@ -193,8 +193,8 @@ namespace PW_Macaw
 		/// <summary>Saves every value Printform_Load reads.</summary>
 		private void Printform_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
-			Microsoft.Win32.RegistryKey rk_PW = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software");
-			Microsoft.Win32.RegistryKey rk_company = rk_PW.CreateSubKey("Lanrolia");
+			Microsoft.Win32.RegistryKey rk_software = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software");
+			Microsoft.Win32.RegistryKey rk_company = rk_software.CreateSubKey("Lanrolia");
 			Microsoft.Win32.RegistryKey rk_app = rk_company.CreateSubKey("PW_Macaw");
 			rk_app.SetValue("PrintLeft", this.Left.ToString());
 			rk_app.SetValue("PrintTop", this.Top.ToString());
@@ -211,7 +211,7 @@ namespace PW_Macaw
 			rk_app.SetValue("SelectedPaper", Math.Max(0, paperBox.SelectedIndex).ToString());
 			rk_app.Close();
 			rk_company.Close();
-			rk_PW.Close();
+			rk_software.Close();
 		}
 	}
 }

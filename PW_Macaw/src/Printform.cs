@@ -453,7 +453,7 @@ namespace PW_Macaw
 
 		private void Printform_Load(object sender, System.EventArgs e)
 		{
-			Microsoft.Win32.RegistryKey rk_PW=null;
+			Microsoft.Win32.RegistryKey rk_software=null;
 			Microsoft.Win32.RegistryKey rk_company=null;
 			Microsoft.Win32.RegistryKey rk_app=null;
 
@@ -466,8 +466,8 @@ namespace PW_Macaw
 			char[] sep={','};
 			string[] str;
 
-			rk_PW=Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software");
-			rk_company=rk_PW.CreateSubKey("Lanrolia");
+			rk_software=Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software");
+			rk_company=rk_software.CreateSubKey("Lanrolia");
 			rk_app=rk_company.CreateSubKey("PW_Macaw");
 			try{
 
@@ -539,7 +539,7 @@ namespace PW_Macaw
 			// Keys close on every path, also after an exception above.
 			rk_app.Close();
 			rk_company.Close();
-			rk_PW.Close();
+			rk_software.Close();
 			}
 		}
 
@@ -571,15 +571,15 @@ namespace PW_Macaw
 			Rectangle paperrect = new Rectangle(
 				(int)border_l,
 				(int)border_t,
-				(int)((float)panel1.Width-(border_l+border_r)),
-				(int)((float)panel1.Height-(border_t+border_b)));
+				(int)(panel1.Width-(border_l+border_r)),
+				(int)(panel1.Height-(border_t+border_b)));
 			g.DrawRectangle(pen,paperrect);
 			pen.DashStyle=System.Drawing.Drawing2D.DashStyle.Solid;
 			//center lines
-			float cx = (float)(((float)panel1.Width-(border_r+border_l))/2f+border_l);
-			float cy = (float)(((float)panel1.Height-(border_t+border_b))/2f+border_t);
-			g.DrawLine(pen,cx,0,cx,(float)panel1.Height);
-			g.DrawLine(pen,0,cy,(float)panel1.Width,cy);
+			float cx = (panel1.Width-(border_r+border_l))/2f+border_l;
+			float cy = (panel1.Height-(border_t+border_b))/2f+border_t;
+			g.DrawLine(pen,cx,0,cx,panel1.Height);
+			g.DrawLine(pen,0,cy,panel1.Width,cy);
 			pen.Dispose();
 		}
 
@@ -601,8 +601,7 @@ namespace PW_Macaw
 		{
 			object []parms =null;
 			System.Type[] myTypes=null;
-			System.Exception x;
-			object final=null;
+			object plugin=null;
 			System.Reflection.Assembly assem=null;
 
 			try{
@@ -621,7 +620,7 @@ namespace PW_Macaw
 				// parameterless constructor ends up in the message box.
 				assem=System.Reflection.Assembly.LoadFrom(thedll);
 				myTypes=assem.GetTypes();
-				final= System.Activator.CreateInstance(myTypes[0]);
+				plugin= System.Activator.CreateInstance(myTypes[0]);
 				// The method name matches without regard to case and must be declared on that type
 				// itself. Plug-ins receive nine arguments in this order: bitmap, rectangle,
 				// region, two ints, three channel flags, ctrl.
@@ -630,13 +629,12 @@ namespace PW_Macaw
 					|System.Reflection.BindingFlags.Instance
 					|System.Reflection.BindingFlags.IgnoreCase
 					|System.Reflection.BindingFlags.DeclaredOnly
-					|System.Reflection.BindingFlags.InvokeMethod,null,final,parms);
+					|System.Reflection.BindingFlags.InvokeMethod,null,plugin,parms);
 			}
 			catch(System.Exception ex){
 				// Every failure, whether loading, creating or invoking, is reported only as a
 				// message box and the call returns normally.
-				x= ex;
-				MessageBox.Show( x.Message );
+				MessageBox.Show( ex.Message );
 			}
 		}
 
@@ -644,8 +642,7 @@ namespace PW_Macaw
 		{
 			object []parms =null;
 			System.Type[] myTypes=null;
-			System.Exception x;
-			object final=null;
+			object plugin=null;
 			System.Reflection.Assembly assem=null;
 
 			try{
@@ -660,7 +657,7 @@ namespace PW_Macaw
 				parms[7] = (ctrl);
 				assem=System.Reflection.Assembly.LoadFrom(thedll);
 				myTypes=assem.GetTypes();
-				final= System.Activator.CreateInstance(myTypes[0]);
+				plugin= System.Activator.CreateInstance(myTypes[0]);
 				// Same lookup as CallDLL, but the eight-argument signature passes the float array
 				// in place of the two ints.
 				myTypes[0].InvokeMember(op,System.Reflection.BindingFlags.Public
@@ -668,11 +665,10 @@ namespace PW_Macaw
 					|System.Reflection.BindingFlags.Instance
 					|System.Reflection.BindingFlags.IgnoreCase
 					|System.Reflection.BindingFlags.DeclaredOnly
-					|System.Reflection.BindingFlags.InvokeMethod,null,final,parms);
+					|System.Reflection.BindingFlags.InvokeMethod,null,plugin,parms);
 			}
 			catch(System.Exception ex){
-				x= ex;
-				MessageBox.Show( x.Message );
+				MessageBox.Show( ex.Message );
 			}
 		}
 
