@@ -407,76 +407,43 @@ namespace PW_Macaw
 
         private void Fileform_FormClosing(object sender, FormClosingEventArgs e)
         {
-            bool up = true;
-            RegistryKey key2;
             int index;
-            string str;
+            string drives;
             System.Windows.Forms.ToolStripItemCollection collection;
-            string str2;
-            string str3;
-            RegistryKey key4;
-            RegistryKey key5 = null;
-            key4 = null;
-            key2 = null;
+            string view = null;
             ToolStripMenuItem item;
-            string str4;
-            string str5;
-            string str6;
-            string str7;
-            str3 = null;
-            str7 = null;
-            str6 = null;
-            str5 = null;
-            str4 = null;
-            str2 = null;
-            str = null;
-            collection = null;
-            item = null;
-            key5 = Registry.CurrentUser.CreateSubKey("Software");
-            key4 = key5.CreateSubKey("Lanrolia");
-            key2 = key4.CreateSubKey("PW_Macaw");
+            RegistryKey rk_software = Registry.CurrentUser.CreateSubKey("Software");
+            RegistryKey rk_company = rk_software.CreateSubKey("Lanrolia");
+            RegistryKey rk_app = rk_company.CreateSubKey("PW_Macaw");
             
-            int width;
-            int height;
-            int split;
-            int top = this.Left;
-            str3 = top.ToString();
-            key2.SetValue("FF_Left", str3);
-            int left = this.Top;
-            str7 = left.ToString();
-            key2.SetValue("FF_Top", str7);
-            width = this.Width;
-            str6 = width.ToString();
-            key2.SetValue("FF_Width", str6);
-            height = this.Height;
-            str5 = height.ToString();
-            key2.SetValue("FF_Height", str5);
-            split = this.splitContainer1.SplitterDistance;
-            str4 = split.ToString();
-            key2.SetValue("FF_Split", str4);
-            if (this.fnameItem.Checked == up)
+            rk_app.SetValue("FF_Left", this.Left.ToString());
+            rk_app.SetValue("FF_Top", this.Top.ToString());
+            rk_app.SetValue("FF_Width", this.Width.ToString());
+            rk_app.SetValue("FF_Height", this.Height.ToString());
+            rk_app.SetValue("FF_Split", this.splitContainer1.SplitterDistance.ToString());
+            if (this.fnameItem.Checked)
             {
-                str2 = "fname";
+                view = "fname";
             }
-            if (this.tnailItem.Checked == up)
+            if (this.tnailItem.Checked)
             {
-                str2 = "tnail";
+                view = "tnail";
             }
-            key2.SetValue("ViewButton", str2);
-            str = " ";
+            rk_app.SetValue("ViewButton", view);
+            drives = " ";
             collection = this.drivelogBtn.DropDownItems;
             for (index = 0; index < collection.Count; index++)
             {
                 item = (ToolStripMenuItem)collection[index];
-                if (item.Checked == up)
+                if (item.Checked)
                 {
-                    str = str + collection[index].Text.Substring(0, 1);
+                    drives = drives + collection[index].Text.Substring(0, 1);
                 }
             }
-            key2.SetValue("DrivesToLog", str);
-            key2.Close();
-            key4.Close();
-            key5.Close();
+            rk_app.SetValue("DrivesToLog", drives);
+            rk_app.Close();
+            rk_company.Close();
+            rk_software.Close();
             // Mono leaves the strip in keyboard mode after Escape on its drop-down and would send the next key to it once disposed.
             System.Reflection.MethodInfo dismiss = typeof(ToolStrip).GetMethod("Dismiss", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, Type.EmptyTypes, null);
             if (dismiss != null) dismiss.Invoke(this.statusStrip1, null);
@@ -499,7 +466,7 @@ namespace PW_Macaw
                 item = (ToolStripMenuItem)collection[index];
                 if (collection[index].Text.Equals(str))
                 {
-                    if (!((bool)item.Checked))
+                    if (!item.Checked)
                     {
                         item.Checked = true;
                         continue;
@@ -555,18 +522,17 @@ namespace PW_Macaw
         }
         private void deleteFileItem_Click(object sender, EventArgs e)
         {
-            bool point = true;
             string str;
             ListViewItem removeItem;
             string str2;
-            if (loading_pix == point)
+            if (loading_pix)
             {
                 return;
             }
             try
             {
                 ListView.SelectedListViewItemCollection selectedItems = this.listView1.SelectedItems;
-                removeItem =(ListViewItem)selectedItems[0];
+                removeItem =selectedItems[0];
                 str = this.target + @"\" + removeItem.Text;
                 if (str.Equals(Talkback.currentfile))
                 {
@@ -596,11 +562,7 @@ namespace PW_Macaw
                 {
                     if (this.components != null)
                     {
-                        IDisposable disposable = this.components;
-                        if (disposable != null)
-                        {
-                            disposable.Dispose();
-                        }
+                        this.components.Dispose();
                     }
                 }
                 finally

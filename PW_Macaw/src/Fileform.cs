@@ -16,25 +16,25 @@ namespace PW_Macaw
         /// </summary>
         private void Fileform_Load(object sender, EventArgs e)
         {
-            RegistryKey key5 = Registry.CurrentUser.CreateSubKey("Software");
-            RegistryKey key4 = key5.CreateSubKey("Lanrolia");
-            RegistryKey key2 = key4.CreateSubKey("PW_Macaw");
-            string left = (string)key2.GetValue("FF_Left");
+            RegistryKey rk_software = Registry.CurrentUser.CreateSubKey("Software");
+            RegistryKey rk_company = rk_software.CreateSubKey("Lanrolia");
+            RegistryKey rk_app = rk_company.CreateSubKey("PW_Macaw");
+            string left = (string)rk_app.GetValue("FF_Left");
             if (left != null)
             {
                 this.Left = Convert.ToInt32(left);
-                this.Top = Convert.ToInt32((string)key2.GetValue("FF_Top"));
-                this.Width = Convert.ToInt32((string)key2.GetValue("FF_Width"));
-                this.Height = Convert.ToInt32((string)key2.GetValue("FF_Height"));
-                this.splitContainer1.SplitterDistance = Convert.ToInt32((string)key2.GetValue("FF_Split"));
+                this.Top = Convert.ToInt32((string)rk_app.GetValue("FF_Top"));
+                this.Width = Convert.ToInt32((string)rk_app.GetValue("FF_Width"));
+                this.Height = Convert.ToInt32((string)rk_app.GetValue("FF_Height"));
+                this.splitContainer1.SplitterDistance = Convert.ToInt32((string)rk_app.GetValue("FF_Split"));
             }
-            if ("tnail".Equals(key2.GetValue("ViewButton")))
+            if ("tnail".Equals(rk_app.GetValue("ViewButton")))
             {
                 this.tnailItem.Checked = true;
                 this.fnameItem.Checked = false;
                 this.listView1.View = View.LargeIcon;
             }
-            string logged = (string)key2.GetValue("DrivesToLog") ?? "";
+            string logged = (string)rk_app.GetValue("DrivesToLog") ?? "";
             string drives = String.Join("|", Environment.GetLogicalDrives()).ToUpper();
             foreach (ToolStripMenuItem item in this.drivelogBtn.DropDownItems)
             {
@@ -42,9 +42,9 @@ namespace PW_Macaw
                 item.Visible = drives.Contains(item.Name + ":");
                 item.Checked = logged.Contains(item.Name);
             }
-            key2.Close();
-            key4.Close();
-            key5.Close();
+            rk_app.Close();
+            rk_company.Close();
+            rk_software.Close();
             // Mono reports no creation-time change for a new file; it reports a new name.
             this.FSW.NotifyFilter |= NotifyFilters.FileName;
             this.FSW.Created += new FileSystemEventHandler(this.FSW_Changed);
