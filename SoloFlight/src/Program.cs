@@ -19,29 +19,29 @@ namespace SoloFlight
             FileVersionInfo fvi = FileVersionInfo.GetVersionInfo("SoloFlight.exe") ;
             string version = fvi.FileVersion;
             fvi = FileVersionInfo.GetVersionInfo("Mcaw_utils.dll");
-            string schoolBell = fvi.FileVersion;
+            string utilsVersion = fvi.FileVersion;
 
             if (args.Length > 0)
             {
                 string[] messages = new string[5];
-                for (int i=0; i<5; i++) { messages[i] = " "; }
+                for (int i=0; i<messages.Length; i++) { messages[i] = " "; }
                 if (File.Exists(args[0]))
                 {
                     StreamReader sr = new StreamReader(args[0]);
                     int nline = 0;
-                    string bob;
+                    string line;
                     do
                     {
-                        bob = sr.ReadLine();
+                        line = sr.ReadLine();
 
                         // Lines starting with "**" are comments in the settings file. Only the
                         // first five other lines are kept, in this order: source, target, bandinfo
                         // file, mode, spare. If the file is missing, each entry stays a single
                         // space. Then no mode letter matches and only the log is written, into
                         // the current folder.
-                        if (bob != null && !bob.StartsWith("**") && nline < messages.Length)
+                        if (line != null && !line.StartsWith("**") && nline < messages.Length)
                         {
-                            messages[nline] = bob;
+                            messages[nline] = line;
                             nline++;
                         }
                     } while (!sr.EndOfStream);
@@ -66,7 +66,7 @@ namespace SoloFlight
                 // session. The mode routines and closeup append after this header.
                 StreamWriter sw = new StreamWriter(target + "\\SoloFlight.log");
                 sw.WriteLine("Event log for last session of Lanrolia SoloFlight version " + version);
-                sw.WriteLine("Using Mcaw_utils.dll version " + schoolBell);
+                sw.WriteLine("Using Mcaw_utils.dll version " + utilsVersion);
                 sw.WriteLine("Started at " + startTime.ToString());
                 sw.WriteLine("--------------------------------------------------------  ");
                 sw.WriteLine("Launched with argument file " + args[0]);
@@ -135,8 +135,8 @@ namespace SoloFlight
                 }
                 if (!Directory.Exists(mess[1])) { Directory.CreateDirectory(mess[1]); }
                 int nfile = 0;
-                DirectoryInfo drw = new DirectoryInfo(mess[0]);
-                FileInfo[] files = drw.GetFiles("*.TIF");
+                DirectoryInfo dir = new DirectoryInfo(mess[0]);
+                FileInfo[] files = dir.GetFiles("*.TIF");
                 Console.Write("Aligning raw TIFs");
                 for (int i=0; i<files.Length; i++)
                 {
@@ -233,8 +233,8 @@ namespace SoloFlight
                     ILS = new UInt32[14];
                     smooth = true;
                 }
-                DirectoryInfo drw = new DirectoryInfo(mess[0]);
-                FileInfo[] files = drw.GetFiles("*.TIF");
+                DirectoryInfo dir = new DirectoryInfo(mess[0]);
+                FileInfo[] files = dir.GetFiles("*.TIF");
                 Console.Write("Writing TIFs to reflectance");
                 for (UInt32 i=0; i < files.Length; i++)
                 {
@@ -331,8 +331,8 @@ namespace SoloFlight
                 int nfile = 0;
                 // In overwrite mode the files are read from target, which Main set to the source
                 // folder.
-                DirectoryInfo drw = new DirectoryInfo(target);
-                FileInfo[] files = drw.GetFiles("*.TIF");
+                DirectoryInfo dir = new DirectoryInfo(target);
+                FileInfo[] files = dir.GetFiles("*.TIF");
                 Console.Write("Aligning and overwriting raw TIFs");
                 for (int i = 0; i < files.Length; i++)
                 {
@@ -425,9 +425,7 @@ namespace SoloFlight
         private static void closeup(string target)
         {
             DateTime quitTime = DateTime.Now;
-            // Ticks are 100 ns units, so 10e6 (which is 10,000,000) ticks make one second. For
-            // example, 25,000,000 ticks gives 2.5 sec.
-            double elapsed = (quitTime.Ticks - startTime.Ticks) / 10e6;             // elapsed seconds
+            double elapsed = (quitTime.Ticks - startTime.Ticks) / (double)TimeSpan.TicksPerSecond;             // elapsed seconds
             StreamWriter sw = File.AppendText(target + "\\SoloFlight.log");
             sw.WriteLine(" ");
             sw.WriteLine("--------------------------------------------------------  ");
