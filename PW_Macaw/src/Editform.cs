@@ -1066,7 +1066,7 @@ namespace PW_Macaw
 			}
 			if (sender==ld_bar)
 			{
-                int temp = Convert.ToInt32( ld_bar.Value) - 100;
+                int temp = ld_bar.Value - 100;
 				ld1.Text = "Light/Dark  " + temp.ToString();
 				if (ld_bar.Value!=100){ld_bar.BackColor = Talkback.color;}
                 else { ld_bar.BackColor = System.Drawing.SystemColors.Control; }
@@ -1075,7 +1075,7 @@ namespace PW_Macaw
 			{
                 // The label shows the bar value minus 15. The neutral value of 50 therefore reads
                 // 35, which matches the designer text.
-                int temp = Convert.ToInt32(sharp_bar.Value) - 15;
+                int temp = sharp_bar.Value - 15;
 				sharp1.Text = "Sharp/Blur  " + temp.ToString();
 				if (sharp_bar.Value!=50){sharp_bar.BackColor = Talkback.color;}
                 else { sharp_bar.BackColor = System.Drawing.SystemColors.Control; }
@@ -1121,7 +1121,7 @@ namespace PW_Macaw
 			}
 			if (sender==vig_bar)
 			{
-                int temp = Convert.ToInt32(vig_bar.Value) - 100;
+                int temp = vig_bar.Value - 100;
 				vignette1.Text = " Vignette  " + temp.ToString();
 				if (vig_bar.Value!=100){vig_bar.BackColor = Talkback.color;}
 				else { vig_bar.BackColor = System.Drawing.SystemColors.Control; }
@@ -1144,7 +1144,7 @@ namespace PW_Macaw
 		{
 			if (!gangBox.Checked) { ld_bar.BackColor=System.Drawing.SystemColors.Control;}
 			edit_op="lite_dark";
-            int temp = Convert.ToInt32(ld_bar.Value) - 100;
+            int temp = ld_bar.Value - 100;
 			ld1.Text = "Light/Dark  " + temp.ToString();
 			do_edit((float)ld_bar.Value,0,0,false,ctrl);
 
@@ -1157,7 +1157,7 @@ namespace PW_Macaw
 		{
 			if (!gangBox.Checked) { sharp_bar.BackColor=System.Drawing.SystemColors.Control;}
 			edit_op="sharp_blur";
-            int temp = Convert.ToInt32(sharp_bar.Value) - 15;
+            int temp = sharp_bar.Value - 15;
             sharp1.Text = "Sharp/Blur  " + temp.ToString();
 			do_edit((float)sharp_bar.Value,0,0,false,ctrl);
 
@@ -1247,7 +1247,7 @@ namespace PW_Macaw
 		{
 			if (!gangBox.Checked) { vig_bar.BackColor=System.Drawing.SystemColors.Control;}
 			edit_op="vignette";
-            int temp = Convert.ToInt32(vig_bar.Value) - 100;
+            int temp = vig_bar.Value - 100;
             vignette1.Text = " Vignette " + temp.ToString();
 			decimal radius = vig_spin.Value;
 			// The vignette amount is the offset from 100. The spin value is scaled by 100 before
@@ -1383,14 +1383,14 @@ namespace PW_Macaw
 			hsv_sat.Value = 50;
             hsv_sat.BackColor = System.Drawing.SystemColors.Control;
 			sat1.Text = "Saturation " + sat_bar.Value;
-            int temp = Convert.ToInt32(ld_bar.Value) - 100; ld1.Text = "Light/Dark  " + temp.ToString(); 
-            temp = Convert.ToInt32(sharp_bar.Value) - 15; sharp1.Text = "Sharp/Blur  " + temp.ToString();
+            int temp = ld_bar.Value - 100; ld1.Text = "Light/Dark  " + temp.ToString(); 
+            temp = sharp_bar.Value - 15; sharp1.Text = "Sharp/Blur  " + temp.ToString();
             efs1.Text = "     EFS      " + efs_bar.Value;
 			med1.Text = " Median  " + med_bar.Value;
 			dist1.Text = "  Distort  " + dist_bar.Value;
 			gauss1.Text = "   Gauss  " + gauss_bar.Value;
 			expand1.Text = " Exp/Cond  " + exp_bar.Value;
-			temp = Convert.ToInt32(vig_bar.Value) - 100;
+			temp = vig_bar.Value - 100;
 			vignette1.Text = " Vignette  " + temp.ToString();
             usm1.Text = "    USM       " + usm_bar.Value;
 			panel2.BackColor=System.Drawing.Color.FromArgb(127,127,127);
