@@ -59,7 +59,7 @@ public partial class HistoForm : System.Windows.Forms.Form
             rect = new Rectangle(0, 0, map.Width, map.Height);
         rect.Intersect(new Rectangle(0, 0, map.Width, map.Height));
         bins = new uint[4][];
-        for (int k = 0; k < 4; k++) bins[k] = new uint[256];
+        for (int k = 0; k < bins.Length; k++) bins[k] = new uint[256];
         double[] total = new double[4];
         BitmapData bd = map.LockBits(new Rectangle(0, 0, map.Width, map.Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
         for (int y = rect.Top; y < rect.Bottom; y++)
@@ -69,7 +69,7 @@ public partial class HistoForm : System.Windows.Forms.Form
             {
                 // Luminance weighted as in Editform.SendtoEdit, bytes in B, G, R order.
                 int[] v = { (*p*12 + *(p+1)*64 + *(p+2)*32)/108, *(p+2), *(p+1), *p };
-                for (int k = 0; k < 4; k++)
+                for (int k = 0; k < bins.Length; k++)
                 {
                     bins[k][v[k]]++;
                     total[k] += v[k];
@@ -83,7 +83,7 @@ public partial class HistoForm : System.Windows.Forms.Form
         max = new int[4];
         string[] names = { "Lum", "Red", "Grn", "Blu" };
         string lines = "";
-        for (int k = 0; k < 4; k++)
+        for (int k = 0; k < bins.Length; k++)
         {
             mean[k] = samplesize > 0 ? total[k]/samplesize : 0;
             min[k] = Array.FindIndex(bins[k], n => n > 0);
@@ -100,7 +100,7 @@ public partial class HistoForm : System.Windows.Forms.Form
         if (bins==null) return ;
         Color[] colors = { Color.White, Color.Red, Color.Lime, Color.DodgerBlue };
         int band = pictureBox1.Height/4;
-        for (int k = 0; k < 4; k++)
+        for (int k = 0; k < bins.Length; k++)
         {
             uint top = 1;
             foreach (uint n in bins[k]) top = Math.Max(top, n);

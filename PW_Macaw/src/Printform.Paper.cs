@@ -144,7 +144,7 @@ namespace PW_Macaw
 			if (sat.Value != 100)
 				CallDLL(Talkback.thedll, "saturation", map, all, null, (int)sat.Value, 0, true, true, true, false);
 			NumericUpDown[] gammas = { r_gam, g_gam, b_gam };
-			for (int k = 0; k < 3; k++)
+			for (int k = 0; k < gammas.Length; k++)
 				if (gammas[k].Value != 1)
 					CallDLL_PARS(Talkback.thedll, "cont_gamma", map, all, null, new float[] { 0, 255, (float)gammas[k].Value * 100, 0 }, k == 0, k == 1, k == 2, false);
 			// Page units are hundredths of an inch.
