@@ -412,9 +412,7 @@ namespace PW_Macaw
             System.Windows.Forms.ToolStripItemCollection collection;
             string view = null;
             ToolStripMenuItem item;
-            RegistryKey rk_software = Registry.CurrentUser.CreateSubKey("Software");
-            RegistryKey rk_company = rk_software.CreateSubKey("Lanrolia");
-            RegistryKey rk_app = rk_company.CreateSubKey("PW_Macaw");
+            RegistryKey rk_app = Form1.OpenSettings();
             
             rk_app.SetValue("FF_Left", this.Left.ToString());
             rk_app.SetValue("FF_Top", this.Top.ToString());
@@ -442,8 +440,6 @@ namespace PW_Macaw
             }
             rk_app.SetValue("DrivesToLog", drives);
             rk_app.Close();
-            rk_company.Close();
-            rk_software.Close();
             // Mono leaves the strip in keyboard mode after Escape on its drop-down and would send the next key to it once disposed.
             System.Reflection.MethodInfo dismiss = typeof(ToolStrip).GetMethod("Dismiss", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, Type.EmptyTypes, null);
             if (dismiss != null) dismiss.Invoke(this.statusStrip1, null);

@@ -16,9 +16,7 @@ namespace PW_Macaw
         /// </summary>
         private void Fileform_Load(object sender, EventArgs e)
         {
-            RegistryKey rk_software = Registry.CurrentUser.CreateSubKey("Software");
-            RegistryKey rk_company = rk_software.CreateSubKey("Lanrolia");
-            RegistryKey rk_app = rk_company.CreateSubKey("PW_Macaw");
+            RegistryKey rk_app = Form1.OpenSettings();
             string left = (string)rk_app.GetValue("FF_Left");
             if (left != null)
             {
@@ -43,8 +41,6 @@ namespace PW_Macaw
                 item.Checked = logged.Contains(item.Name);
             }
             rk_app.Close();
-            rk_company.Close();
-            rk_software.Close();
             // Mono reports no creation-time change for a new file; it reports a new name.
             this.FSW.NotifyFilter |= NotifyFilters.FileName;
             this.FSW.Created += new FileSystemEventHandler(this.FSW_Changed);

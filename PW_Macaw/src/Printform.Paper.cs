@@ -193,9 +193,7 @@ namespace PW_Macaw
 		/// <summary>Saves every value Printform_Load reads.</summary>
 		private void Printform_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
-			Microsoft.Win32.RegistryKey rk_software = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software");
-			Microsoft.Win32.RegistryKey rk_company = rk_software.CreateSubKey("Lanrolia");
-			Microsoft.Win32.RegistryKey rk_app = rk_company.CreateSubKey("PW_Macaw");
+			Microsoft.Win32.RegistryKey rk_app = Form1.OpenSettings();
 			rk_app.SetValue("PrintLeft", this.Left.ToString());
 			rk_app.SetValue("PrintTop", this.Top.ToString());
 			rk_app.SetValue("PrinterGamma_red", r_gam.Value.ToString());
@@ -210,8 +208,6 @@ namespace PW_Macaw
 				rk_app.SetValue("Paper[" + i + "]", papers[i]);
 			rk_app.SetValue("SelectedPaper", Math.Max(0, paperBox.SelectedIndex).ToString());
 			rk_app.Close();
-			rk_company.Close();
-			rk_software.Close();
 		}
 	}
 }
